@@ -360,8 +360,14 @@ public class HexagonWorldCreator : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Places the finish at the current position, turned by rotate degrees about y.
+    /// </summary>
     private void CreateFinish(float rotate)
     {
+        var finish = Instantiate(FinishPrefab, _position, FinishPrefab.transform.rotation);
+        finish.name = "Finish";
+        finish.transform.Rotate(Vector3.up, rotate);
     }
 
     private void CreateCoins()

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Text;
-using Assets.Scripts.Audio;
 using Assets.Scripts.Common;
 using Assets.Scripts.Common.Environment;
 using Assets.Scripts.Player;

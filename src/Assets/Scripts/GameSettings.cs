@@ -40,6 +40,12 @@ namespace Assets.Scripts
         private int _highScore = 0;
         private int _lastLevel = 0;
         private List<int> _levelResults;
+
+        /// <summary>
+        /// Percent chances of a silver or a gold coin group on a hexagon tile.
+        /// </summary>
+        public ProbabilityRange SilverCoinsProbability = new ProbabilityRange(30, 50);
+        public ProbabilityRange GoldCoinProbability = new ProbabilityRange(10, 30);
         
         #endregion
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Assets.Scripts;
-using Assets.Scripts.Audio;
 using Assets.Scripts.Common;
 using Assets.Scripts.Player;
 using System.Collections.Generic;

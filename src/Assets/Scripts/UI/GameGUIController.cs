@@ -51,6 +51,13 @@ namespace Assets.Scripts.UI
 
         private PlayerController _heroController;
 
+        /// <summary>
+        /// Shortest swipe in screen pixels, as in SimpleDirectionGestureController; a shorter touch
+        /// is a tap.
+        /// </summary>
+        public float minMovement = 150f;
+        private Vector2 _touchOrigin;
+
         // Use this for initialization
         void Start () {
             // Both caches start at 0 so that the first OnGUI pass writes the real points to the
@@ -233,8 +240,29 @@ namespace Assets.Scripts.UI
        
 
 
-        // Update is called once per frame
+        /// <summary>
+        /// Touch controls: a tap calls Tap, a swipe left, right, up or down calls Left, Right, Jump
+        /// or Slide.
+        /// </summary>
         void Update () {
+            if (Input.touchCount == 0) {
+                return;
+            }
+            Touch touch = Input.touches[0];
+            if (touch.phase == TouchPhase.Began) {
+                _touchOrigin = touch.position;
+            } else if (touch.phase == TouchPhase.Ended) {
+                Vector2 movement = touch.position - _touchOrigin;
+                if (movement.magnitude < minMovement) {
+                    _heroController.Tap();
+                } else if (Mathf.Abs(movement.x) > Mathf.Abs(movement.y)) {
+                    if (movement.x > 0) _heroController.Right(); else _heroController.Left();
+                } else if (movement.y > 0) {
+                    _heroController.Jump();
+                } else {
+                    _heroController.Slide();
+                }
+            }
         }
 
         public void ShowDeadText() {

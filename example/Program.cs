@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using System.Net;
+using Promo;
+using UnityEngine;
+
+namespace Runner.Host
+{
+    /// <summary>
+    /// The start: dotnet run --project example -- [--scene NAME] [--online] [--data DIR], then one
+    /// command a line on standard input.
+    /// </summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            string scene = "Start", data = Path.Combine(Environment.CurrentDirectory, "runner-data");
+            bool online = false;
+            for (int i = 0; i < args.Length; i++)
+            {
+                switch (args[i])
+                {
+                    case "--scene": scene = args[++i]; break;
+                    case "--data": data = Path.GetFullPath(args[++i]); break;
+                    case "--online": online = true; break;
+                    default:
+                        Console.Error.WriteLine("usage: [--scene NAME] [--online] [--data DIR]");
+                        return 2;
+                }
+            }
+            Engine.Output += Console.WriteLine;
+            PromoServer server = null;
+            if (online)
+            {
+                server = PromoServer.Start();
+                WebRequest.DefaultWebProxy = new WebProxy(server.Address);
+                Console.WriteLine("promo settings served through " + server.Address);
+            }
+            var host = new GameHost(data, scene, online);
+            Console.WriteLine(host.Status());
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                Console.WriteLine("> " + line);
+                try
+                {
+                    if (!host.Run(line, Console.WriteLine)) break;
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine(e.Message);
+                }
+            }
+            server?.Stop();
+            return 0;
+        }
+    }
+}

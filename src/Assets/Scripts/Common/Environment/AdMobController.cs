@@ -1,0 +1,45 @@
+using System;
+using GoogleMobileAds.Api;
+
+namespace Assets.Scripts.Common.Environment
+{
+    /// <summary>
+    /// Interstitial ads of the GoogleAdMob network.
+    /// </summary>
+    public class AdMobController : IAdvertisementController
+    {
+        private const string INTERSTITIAL_ID = "interstitial";
+
+        private InterstitialAd _interstitial;
+
+        public event EventHandler<EventArgs> AdClosed;
+        public event EventHandler<EventArgs> AdFailedToLoad;
+
+        public void RequestInterstitial()
+        {
+            _interstitial = new InterstitialAd(INTERSTITIAL_ID);
+            _interstitial.OnAdClosed += (sender, e) => AdClosed?.Invoke(sender, e);
+            _interstitial.OnAdFailedToLoad += (sender, e) => AdFailedToLoad?.Invoke(sender, e);
+            _interstitial.LoadAd(new AdRequest.Builder().Build());
+        }
+
+        /// <summary>
+        /// Shows the ad only once one has loaded.
+        /// </summary>
+        public void ShowInterstitial()
+        {
+            if (_interstitial != null && _interstitial.IsLoaded())
+            {
+                _interstitial.Show();
+            }
+        }
+
+        public void DestroyInterstitial()
+        {
+            if (_interstitial != null)
+            {
+                _interstitial.Destroy();
+            }
+        }
+    }
+}

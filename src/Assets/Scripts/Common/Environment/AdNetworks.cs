@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Common.Environment
+{
+    public enum AdNetworks
+    {
+        GoogleAdMob
+    }
+}

@@ -1,0 +1,13 @@
+namespace Assets.Scripts.Common
+{
+    public enum GameState
+    {
+        NotStart,
+        Running,
+        Pause,
+        EndLevel,
+        GameOver,
+        EndGame,
+        Settings
+    }
+}

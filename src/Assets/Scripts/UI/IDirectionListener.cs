@@ -1,0 +1,10 @@
+namespace Assets.Scripts.UI
+{
+    public interface IDirectionListener
+    {
+        void onLeft();
+        void onRight();
+        void onUp();
+        void onDown();
+    }
+}
