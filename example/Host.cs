@@ -33,17 +33,22 @@ namespace Runner.Host
             Scenes.Register();
             Engine.LoadLevel(scene);
             Engine.EndOfFrame();
-            Engine.Frame(Step);
+            Settle();
         }
 
-        /// <summary>One frame; a scene loaded at its end also gets its first frame, as a player sees
-        /// a scene only once it has started.</summary>
+        /// <summary>One frame; a scene loaded at its end also gets its first frames, as a player sees
+        /// a scene only once it has started and laid out what it makes.</summary>
         public void Frame(Touch? touch = null)
         {
             if (touch.HasValue) Input.SetTouches(touch.Value);
             var scene = Engine.LoadedScene;
             Engine.Frame(Step);
-            if (Engine.LoadedScene != scene) Engine.Frame(Step);
+            if (Engine.LoadedScene != scene) Settle();
+        }
+
+        private void Settle()
+        {
+            for (int i = 0; i < 5; i++) Engine.Frame(Step);
         }
 
         public void Wait(float seconds)
@@ -84,12 +89,15 @@ namespace Runner.Host
                 if (index < 0) return "no option " + parts[1];
                 dropdown.value = index;
                 Frame();
+                Frame();
                 return "chose " + dropdown.options[index].text;
             }
             var button = Find<Button>(name).FirstOrDefault();
             if (button == null) return "no active button " + name;
             if (!button.interactable) return name + " is locked";
             button.onClick.Invoke();
+            Frame();
+            Frame();
             Frame();
             return "clicked " + name;
         }
