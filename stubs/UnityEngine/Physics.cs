@@ -82,7 +82,7 @@ namespace UnityEngine
 
         internal static Bounds Upright(Vector3 c, float radius, float height)
         {
-            var half = new Vector3(radius, Math.Max(height / 2, radius), radius);
+            var half = new Vector3(radius, height / 2, radius);
             return new Bounds(c - half, c + half);
         }
     }
@@ -302,7 +302,8 @@ namespace UnityEngine
             return Cast(ray, radius, maxDistance, out _);
         }
 
-        /// <summary>The nearest solid box, grown by the radius, that the ray meets within the distance.</summary>
+        /// <summary>The nearest solid box, grown by the radius, that the ray meets within the distance;
+        /// a box that the ray starts inside is not met.</summary>
         private static bool Cast(Ray ray, float radius, float maxDistance, out RaycastHit hitInfo)
         {
             hitInfo = default(RaycastHit);
@@ -326,7 +327,7 @@ namespace UnityEngine
                     tmax = Math.Min(tmax, t2);
                     miss = tmin > tmax;
                 }
-                if (miss || tmin >= best) continue;
+                if (miss || tmin >= best || hitAxis < 0) continue;
                 best = tmin;
                 hitInfo = new RaycastHit
                 {
