@@ -2,8 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Net;
 using Assets.Scripts;
-using Assets.Scripts.Player;
+using Promo;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -25,9 +26,20 @@ namespace Runner.Host
             ["down"] = (new Vector2(540, 1400), new Vector2(540, 600)),
         };
 
-        /// <summary>A clean engine with every scene registered, the data folder set, and the given scene loaded.</summary>
+        private static PromoServer _promo;
+
+        /// <summary>Where the promo-settings stand-in answers, once a start has gone online.</summary>
+        public static string PromoAddress { get { return _promo?.Address; } }
+
+        /// <summary>A clean engine with every scene registered, the data folder set, and the given
+        /// scene loaded. Online, the game's HTTP goes through the promo-settings stand-in as its proxy.</summary>
         public GameHost(string dataPath, string scene = "Start", bool online = false)
         {
+            if (online && _promo == null)
+            {
+                _promo = PromoServer.Start();
+                WebRequest.DefaultWebProxy = new WebProxy(_promo.Address);
+            }
             Engine.Reset(dataPath);
             Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
             Scenes.Register();

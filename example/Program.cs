@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using Promo;
 using UnityEngine;
 
 namespace Runner.Host
@@ -29,14 +27,8 @@ namespace Runner.Host
                 }
             }
             Engine.Output += Console.WriteLine;
-            PromoServer server = null;
-            if (online)
-            {
-                server = PromoServer.Start();
-                WebRequest.DefaultWebProxy = new WebProxy(server.Address);
-                Console.WriteLine("promo settings served through " + server.Address);
-            }
             var host = new GameHost(data, scene, online);
+            if (online) Console.WriteLine("promo settings served through " + GameHost.PromoAddress);
             Console.WriteLine(host.Status());
             string line;
             while ((line = Console.ReadLine()) != null)
@@ -51,7 +43,6 @@ namespace Runner.Host
                     Console.WriteLine(e.Message);
                 }
             }
-            server?.Stop();
             return 0;
         }
     }

@@ -32,8 +32,6 @@ namespace Promo
             return server;
         }
 
-        public void Stop() { _listener.Stop(); }
-
         private async Task Accept()
         {
             while (true)
