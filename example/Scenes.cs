@@ -402,7 +402,8 @@ namespace Runner.Host
             Box("FinishLine", finish.transform, new Vector3(0, 1.4f, 0), new Vector3(6, 3, 0.5f), ItemTags.FinishItem);
             Box("FinishFloor", finish.transform, new Vector3(0, -0.6f, 0), new Vector3(6, 1, 10));
             var c = new GameObject(typeof(T).Name, typeof(T)).GetComponent<T>();
-            c.RoadPrefab = Engine.Prefab(() => Box("Road", null, new Vector3(0, -0.6f, 0), new Vector3(6, 1, 2)));
+            c.RoadPrefab = Engine.Prefab(() => Box("Road", null, Vector3.zero, new Vector3(6, 1, 4)));
+            c.RoadPrefab.GetComponent<BoxCollider>().center = new Vector3(0, -0.6f, 0);
             c.GoldCoinPrefab = Pickup("GoldCoin", false);
             c.SilverCoinPrefab = Pickup("SilverCoin", false);
             c.LiveItemPrefab = Pickup("LiveItem", true);

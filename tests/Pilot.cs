@@ -31,14 +31,26 @@ namespace Runner.Tests
         }
 
         /// <summary>Runs frames until done holds or the time is up; at each junction it turns the
-        /// way the road goes once the runner has reached the right-hand lane's trigger.</summary>
-        public static bool RunUntil(GameHost host, Func<bool> done, float seconds, bool turn = true)
+        /// way the road goes once the runner has reached the right-hand lane's trigger. With dodge,
+        /// on a road along z, it jumps a low obstacle and slides under a high one 3 units ahead in its lane.</summary>
+        public static bool RunUntil(GameHost host, Func<bool> done, float seconds, bool turn = true, bool dodge = false)
         {
+            float dodged = float.MinValue;
             for (float t = 0; t < seconds; t += GameHost.Step)
             {
                 if (done()) return true;
                 var runner = Runner;
-                if (turn && runner._line != null && runner._rotateLine == PlayerLine.Right)
+                var p = runner.transform.position;
+                var obstacle = Engine.SceneObjects().Where(o => dodge && o.tag == ItemTags.EnemytItem && o.activeInHierarchy)
+                    .Select(o => (Bounds?)o.GetComponent<Collider>().bounds)
+                    .FirstOrDefault(b => b.Value.center.z - p.z > 0 && b.Value.center.z - p.z < 3 && b.Value.center.z != dodged
+                        && b.Value.min.x < p.x + 0.5f && b.Value.max.x > p.x - 0.5f);
+                if (obstacle.HasValue)
+                {
+                    dodged = obstacle.Value.center.z;
+                    host.Swipe(obstacle.Value.min.y > 0.5f ? "down" : "up");
+                }
+                else if (turn && runner._line != null && runner._rotateLine == PlayerLine.Right)
                 {
                     var direction = runner._line.transform.parent.parent.GetComponent<BlockController>().Direction;
                     host.Swipe(direction == Direction.ForwardToRight || direction == Direction.LeftToForward ? "right" : "left");
