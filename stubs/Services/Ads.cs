@@ -18,7 +18,6 @@ namespace GoogleMobileAds.Api
     {
         private readonly string _adUnitId;
 
-        public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<EventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdClosed;
 

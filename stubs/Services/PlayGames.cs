@@ -39,8 +39,7 @@ namespace GooglePlayGames
 
         private class LocalUser : ILocalUser
         {
-            public bool authenticated { get; private set; }
-            public void Authenticate(Action<bool> callback) { authenticated = true; callback(true); }
+            public void Authenticate(Action<bool> callback) { callback(true); }
         }
     }
 }

@@ -13,17 +13,14 @@ namespace UnityEngine
     {
         public static float timeScale = 1;
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float fixedDeltaTime { get { return deltaTime; } }
         public static int frameCount { get; private set; }
 
-        internal static void Reset() { timeScale = 1; deltaTime = unscaledDeltaTime = time = 0; frameCount = 0; }
+        internal static void Reset() { timeScale = 1; deltaTime = time = 0; frameCount = 0; }
 
         internal static void Advance(float seconds)
         {
             frameCount++;
-            unscaledDeltaTime = seconds;
             deltaTime = seconds * timeScale;
             time += deltaTime;
         }
@@ -141,8 +138,6 @@ namespace UnityEngine
 
         public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Values)); }
 
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
         public static void SetInt(string key, int value) { Set(key, value); }
 
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
@@ -163,9 +158,7 @@ namespace UnityEngine
         public static void Log(object message) { Application.Log(message?.ToString(), "", LogType.Log); }
         public static void LogWarning(object message) { Application.Log(message?.ToString(), "", LogType.Warning); }
         public static void LogError(object message) { Application.Log(message?.ToString(), "", LogType.Error); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 
         public static void LogException(Exception exception)
         {
@@ -184,8 +177,6 @@ namespace UnityEngine
 
         /// <summary>A float from min to max, both included.</summary>
         public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
-
-        public static float value { get { return (float)random.NextDouble(); } }
     }
 
     /// <summary>Reports go to the active platform; without one, nothing is signed in.</summary>
@@ -203,7 +194,6 @@ namespace UnityEngine
 
         private class NoUser : ILocalUser
         {
-            public bool authenticated { get { return false; } }
             public void Authenticate(Action<bool> callback) { callback(false); }
         }
     }
@@ -213,7 +203,6 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface ILocalUser
     {
-        bool authenticated { get; }
         void Authenticate(Action<bool> callback);
     }
 

@@ -88,11 +88,7 @@ namespace UnityEngine
             if (dir.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(dir);
         }
 
-        public void LookAt(Transform target) { LookAt(target.position); }
-
         public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
-
-        public void Translate(Vector3 translation) { position += translation; }
 
         internal IEnumerable<T> GetComponentsInTree<T>()
         {

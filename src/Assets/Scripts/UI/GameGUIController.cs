@@ -55,7 +55,7 @@ namespace Assets.Scripts.UI
         /// Shortest swipe in screen pixels, as in SimpleDirectionGestureController; a shorter touch
         /// is a tap.
         /// </summary>
-        public float minMovement = 150f;
+        private const float MIN_MOVEMENT = 150f;
         private Vector2 _touchOrigin;
 
         // Use this for initialization
@@ -253,10 +253,14 @@ namespace Assets.Scripts.UI
                 _touchOrigin = touch.position;
             } else if (touch.phase == TouchPhase.Ended) {
                 Vector2 movement = touch.position - _touchOrigin;
-                if (movement.magnitude < minMovement) {
+                if (movement.magnitude < MIN_MOVEMENT) {
                     _heroController.Tap();
                 } else if (Mathf.Abs(movement.x) > Mathf.Abs(movement.y)) {
-                    if (movement.x > 0) _heroController.Right(); else _heroController.Left();
+                    if (movement.x > 0) {
+                        _heroController.Right();
+                    } else {
+                        _heroController.Left();
+                    }
                 } else if (movement.y > 0) {
                     _heroController.Jump();
                 } else {
