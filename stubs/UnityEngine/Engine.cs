@@ -187,6 +187,7 @@ namespace UnityEngine
                 destroyQueue.Clear();
                 foreach (var o in queued) DestroyNow(o);
             }
+            objects.RemoveAll(o => o.destroyed);
             Input.Clear();
             if (pendingLevel == null) return;
             var name = pendingLevel;
