@@ -12,11 +12,6 @@ namespace Runner.Tests
     {
         private static GameManager Game { get { return GameManager.instance; } }
 
-        private static bool Shown(string name)
-        {
-            return Engine.SceneObjects().Any(o => o.name == name && o.activeInHierarchy);
-        }
-
         private static Runner.Host.GameHost Level(Difficulties difficulty = Difficulties.Normal)
         {
             var data = Fresh.Folder();
@@ -38,7 +33,7 @@ namespace Runner.Tests
 
             Assert.True(Pilot.RunUntil(host, () => Game.State == GameState.EndLevel, 120));
             Assert.True(Pilot.Runner.GetComponent<Animator>().GetBool("Dance"));
-            Assert.True(Shown("SkipButton") && Shown("ImageStar3") && Shown("HighScoreText"));
+            Assert.True(Fresh.Shown("SkipButton") && Fresh.Shown("ImageStar3") && Fresh.Shown("HighScoreText"));
             Assert.Equal(3, Game.Settings.GetStarCount(1));
             Assert.Equal(10, Game.Settings.HighScore);
             Assert.Equal(2, Game.Settings.LastLevel);
@@ -49,7 +44,7 @@ namespace Runner.Tests
             Assert.Equal("NextLevel", Engine.LoadedScene);
             host.Wait(1.2f);
             Assert.Equal("Game2", Engine.LoadedScene);
-            Assert.Equal("2", Engine.SceneObjects().First(o => o.name == "LevelValueLabel").GetComponent<Text>().text);
+            Assert.Equal("2", Fresh.Find<Text>("LevelValueLabel").text);
         }
 
         [Fact]
@@ -58,16 +53,16 @@ namespace Runner.Tests
             var host = Level();
             host.Swipe("left");
             Assert.True(Pilot.RunUntil(host, () => Game.Score.Live == 2, 8));
-            Assert.True(Shown("DeadText"));
+            Assert.True(Fresh.Shown("DeadText"));
             Assert.Contains("sound: Dead", Engine.Reports);
 
             host.Tap();
-            Assert.True(Shown("DeadText"));
+            Assert.True(Fresh.Shown("DeadText"));
             host.Wait(1);
             host.Tap();
 
-            Assert.False(Shown("DeadText"));
-            Assert.True(Shown("CoverEffect"));
+            Assert.False(Fresh.Shown("DeadText"));
+            Assert.True(Fresh.Shown("CoverEffect"));
             Assert.Equal(PlayerLine.Middle, Pilot.Runner._currentLine);
             Assert.InRange(Pilot.Position.z, 7, 9);
             Assert.Equal(0, Pilot.Position.x);
@@ -108,7 +103,7 @@ namespace Runner.Tests
         {
             var host = Level();
             host.Wait(1);
-            Assert.Equal(Game.Score.Points.ToString(), Engine.SceneObjects().First(o => o.name == "PointsValueLabel").GetComponent<Text>().text);
+            Assert.Equal(Game.Score.Points.ToString(), Fresh.Find<Text>("PointsValueLabel").text);
             Assert.InRange(Game.Score.Points, 1, 10);
             Assert.Contains("sound: Coins", Engine.Reports);
 
@@ -161,7 +156,7 @@ namespace Runner.Tests
             var z = Pilot.Position.z;
             host.Wait(1);
             Assert.Equal(z, Pilot.Position.z);
-            Assert.True(Shown("PausePanel"));
+            Assert.True(Fresh.Shown("PausePanel"));
             host.Click("PlayButton");
             host.Wait(0.5f);
             Assert.True(Pilot.Position.z > z + 5);

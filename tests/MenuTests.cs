@@ -10,16 +10,6 @@ namespace Runner.Tests
 {
     public class MenuTests
     {
-        private static T Find<T>(string name) where T : Component
-        {
-            return Engine.SceneObjects().Where(o => o.name == name && o.activeInHierarchy).Select(o => o.GetComponent<T>()).First(c => c != null);
-        }
-
-        private static bool Shown(string name)
-        {
-            return Engine.SceneObjects().Any(o => o.name == name && o.activeInHierarchy);
-        }
-
         [Fact]
         public void Settings_are_saved_on_play_and_shown_at_the_next_start()
         {
@@ -38,10 +28,10 @@ namespace Runner.Tests
             host = Fresh.Host("Start", data);
             host.Click("MenuButton");
             Assert.Equal(PlayerTypes.Type1, GameManager.instance.Settings.PlayerType);
-            Assert.True(Shown("SoundButtonOff") && !Shown("SoundButtonOn"));
-            Assert.Equal((int)ControlTypes.Buttons, Find<Dropdown>("ControlsDropdown").value);
-            Assert.Equal(2, Find<Dropdown>("ControlsDropdown").options.Count);
-            Assert.Equal((int)Difficulties.Hard, Find<Dropdown>("DifficultyDropdown").value);
+            Assert.True(Fresh.Shown("SoundButtonOff") && !Fresh.Shown("SoundButtonOn"));
+            Assert.Equal((int)ControlTypes.Buttons, Fresh.Find<Dropdown>("ControlsDropdown").value);
+            Assert.Equal(2, Fresh.Find<Dropdown>("ControlsDropdown").options.Count);
+            Assert.Equal((int)Difficulties.Hard, Fresh.Find<Dropdown>("DifficultyDropdown").value);
         }
 
         [Fact]
@@ -65,11 +55,11 @@ namespace Runner.Tests
             Assert.Equal(2, GameManager.instance.Settings.LastLevel);
 
             host.Click("UpLevelsButton");
-            Assert.Equal("16\nLevel", Find<LevelButtonController>("LevelButton(Clone)").ButtonText.text);
+            Assert.Equal("16\nLevel", Fresh.Find<LevelButtonController>("LevelButton(Clone)").ButtonText.text);
             host.Click("DownLevelButton");
-            Assert.Equal("1\nLevel", Find<LevelButtonController>("LevelButton(Clone)").ButtonText.text);
+            Assert.Equal("1\nLevel", Fresh.Find<LevelButtonController>("LevelButton(Clone)").ButtonText.text);
             host.Click("MenuButton");
-            Assert.Equal("2", Find<Text>("LevelText").text);
+            Assert.Equal("2", Fresh.Find<Text>("LevelText").text);
         }
 
         [Theory]
@@ -90,7 +80,7 @@ namespace Runner.Tests
         public void NextLevel_shows_the_level_plays_level_up_and_starts_the_game_after_a_second()
         {
             var host = Fresh.Host("NextLevel");
-            Assert.Equal("1", Find<Text>("LevelNumber").text);
+            Assert.Equal("1", Fresh.Find<Text>("LevelNumber").text);
             Assert.Contains("sound: LevelUp", Engine.Reports);
             host.Wait(0.9f);
             Assert.Equal("NextLevel", Engine.LoadedScene);

@@ -27,16 +27,6 @@ namespace Runner.Tests
             Assert.True(done());
         }
 
-        private static T Find<T>(string name) where T : Component
-        {
-            return Engine.SceneObjects().Where(o => o.name == name).Select(o => o.GetComponent<T>()).First(c => c != null);
-        }
-
-        private static bool Shown(string name)
-        {
-            return Engine.SceneObjects().Any(o => o.name == name && o.activeInHierarchy);
-        }
-
         private static string Online(string data)
         {
             var host = Fresh.Host("Settings", data, online: true);
@@ -72,18 +62,18 @@ namespace Runner.Tests
             foreach (var online in new[] { true, false })
             {
                 if (!online) Fresh.Host("EndGame", data);
-                Assert.Equal("Castle Builder", Find<Text>("AppText1").text);
-                Assert.False(Shown("AppButton2"));
-                Assert.Equal("Star Jumper", Find<Text>("AppText3").text);
-                Assert.Equal("Castle Builder", Find<ModalPanelController>("ModalPanel").AppText.text);
-                Assert.True(Shown("ModalPanel"));
-                Assert.Equal(64, Find<Button>("AppButton1").image.sprite.texture.width);
+                Assert.Equal("Castle Builder", Fresh.Find<Text>("AppText1").text);
+                Assert.False(Fresh.Shown("AppButton2"));
+                Assert.Equal("Star Jumper", Fresh.Find<Text>("AppText3").text);
+                Assert.Equal("Castle Builder", Fresh.Find<ModalPanelController>("ModalPanel").AppText.text);
+                Assert.True(Fresh.Shown("ModalPanel"));
+                Assert.Equal(64, Fresh.Find<Button>("AppButton1").image.sprite.texture.width);
             }
 
             var host = new GameHost(data, "EndGame");
             host.Click("AppButton3");
             host.Click("ModalPanel/AppButton");
-            Find<EndGameSceneController>("Canvas").App2ButtonClick();
+            Fresh.Find<EndGameSceneController>("Canvas").App2ButtonClick();
 
             Assert.Equal(new[] { "market://details?id=com.example.starjumper", "market://details?id=com.example.castlebuilder" }, Application.OpenedUrls);
             Assert.Equal(2, Engine.Reports.Count(r => r == "sound: Click"));
@@ -99,8 +89,8 @@ namespace Runner.Tests
             Fresh.Host("EndGame", data);
 
             Assert.Empty(GameManager.instance.ApplicationSettings.PromoItems);
-            Assert.False(Shown("ModalPanel"));
-            Assert.False(Shown("AppButton1"));
+            Assert.False(Fresh.Shown("ModalPanel"));
+            Assert.False(Fresh.Shown("AppButton1"));
         }
 
         [Fact]
