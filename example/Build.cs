@@ -38,6 +38,13 @@ namespace Runner.Host
             return button;
         }
 
+        /// <summary>Buttons on target, each calling one of its methods and named after it, without "Click".</summary>
+        public static void Buttons(MonoBehaviour target, params string[] methods)
+        {
+            foreach (var method in methods)
+                Button(method.Substring(0, method.Length - "Click".Length), target.transform, target, method);
+        }
+
         public static Text Text(string name, Transform parent, string text = "")
         {
             var label = Ui<Text>(name, parent);

@@ -74,11 +74,7 @@ namespace Runner.Host
 
         private static void StartScene()
         {
-            var c = Menu<StartSceneController>();
-            Button("MenuButton", c.transform, c, "MenuButtonClick");
-            Button("LeaderBoardButton", c.transform, c, "LeaderBoardButtonClick");
-            Button("RateAppButton", c.transform, c, "RateAppButtonClick");
-            Button("ExitButton", c.transform, c, "ExitButtonClick");
+            Buttons(Menu<StartSceneController>(), "MenuButtonClick", "LeaderBoardButtonClick", "RateAppButtonClick", "ExitButtonClick");
         }
 
         private static Button PlayerTypeButton(string name, Transform parent, SettingsSceneController c, string method)
@@ -104,11 +100,7 @@ namespace Runner.Host
             c.SoundButtonOff = Button("SoundButtonOff", t, c, "SoundOffButtonClick");
             c.ControlsDropdown = Dropdown("ControlsDropdown", t, typeof(ControlTypes), c, "ControlsDropdownChanged");
             c.DifficultyDropdown = Dropdown("DifficultyDropdown", t, typeof(Difficulties), c, "DifficultyDropdownChanged");
-            Button("PlayButton", t, c, "PlayButtonClick");
-            Button("SelectLevelButton", t, c, "SelectLevelButtonClick");
-            Button("LeaderBoardButton", t, c, "LeaderBoardButtonClick");
-            Button("RateAppButton", t, c, "RateAppButtonClick");
-            Button("ExitButton", t, c, "ExitButtonClick");
+            Buttons(c, "PlayButtonClick", "SelectLevelButtonClick", "LeaderBoardButtonClick", "RateAppButtonClick", "ExitButtonClick");
         }
 
         private static void SelectLevelScene()
@@ -137,8 +129,7 @@ namespace Runner.Host
             });
             Button("UpLevelsButton", c.transform, c, "UpLevelsClickButton");
             Button("DownLevelButton", c.transform, c, "DownLevelClickButton");
-            Button("MenuButton", c.transform, c, "MenuButtonClick");
-            Button("PlayButton", c.transform, c, "PlayButtonClick");
+            Buttons(c, "MenuButtonClick", "PlayButtonClick");
         }
 
         private static void NextLevelScene()
@@ -149,10 +140,7 @@ namespace Runner.Host
 
         private static void GameOverScene()
         {
-            var c = Menu<GameOverSceneController>();
-            Button("RestartButton", c.transform, c, "RestartButtonClick");
-            Button("MenuButton", c.transform, c, "MenuButtonClick");
-            Button("ExitButton", c.transform, c, "ExitButtonClick");
+            Buttons(Menu<GameOverSceneController>(), "RestartButtonClick", "MenuButtonClick", "ExitButtonClick");
         }
 
         private static void EndGameScene()
@@ -165,8 +153,7 @@ namespace Runner.Host
             c.AppText1 = Text("AppText1", t);
             c.AppText2 = Text("AppText2", t);
             c.AppText3 = Text("AppText3", t);
-            Button("CloseButton", t, c, "CloseButtonClick");
-            Button("MenuButton", t, c, "MenuButtonClick");
+            Buttons(c, "CloseButtonClick", "MenuButtonClick");
             c.ModalPanel = Ui("ModalPanel", t, typeof(ModalPanelController));
             var modal = c.ModalPanel.GetComponent<ModalPanelController>();
             modal.AppText = Text("AppText", c.ModalPanel.transform);
@@ -176,11 +163,7 @@ namespace Runner.Host
 
         private static void PauseScene()
         {
-            var c = Menu<PauseSceneController>();
-            Button("PlayButton", c.transform, c, "PlayButtonClick");
-            Button("ResumeButton", c.transform, c, "ResumeButtonClick");
-            Button("MenuButton", c.transform, c, "MenuButtonClick");
-            Button("ExitButton", c.transform, c, "ExitButtonClick");
+            Buttons(Menu<PauseSceneController>(), "PlayButtonClick", "ResumeButtonClick", "MenuButtonClick", "ExitButtonClick");
         }
 
         /// <summary>The camera and the overlay that the runner looks up by tag.</summary>
@@ -206,7 +189,7 @@ namespace Runner.Host
             g.DeadText = Text("DeadText", t, "Tap to go on");
             g.TestText = Text("TestText", t);
             g.HighScoreText = Text("HighScoreText", t, "New high score");
-            Button("PauseButton", t, g, "PauseButtonClick");
+            Buttons(g, "PauseButtonClick");
             g.PausePanel = Ui("PausePanel", t);
             g.PauseTextLabel = Text("PauseTextLabel", t, "Pause");
             g.PlayButton = Button("PlayButton", t, g, "ResumeButtonClick");
