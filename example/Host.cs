@@ -90,7 +90,7 @@ namespace Runner.Host
         }
 
         /// <summary>Clicks the active button of that name (or path, or first line of its text); a
-        /// dropdown's name with an option's text chooses that option. Returns what happened.</summary>
+        /// dropdown's name with an option's text chooses that option; a toggle flips. Returns what happened.</summary>
         public string Click(string name)
         {
             var parts = name.Split(new[] { ' ' }, 2);
@@ -103,6 +103,13 @@ namespace Runner.Host
                 Frame();
                 Frame();
                 return "chose " + dropdown.options[index].text;
+            }
+            var toggle = Find<Toggle>(name).FirstOrDefault();
+            if (toggle != null)
+            {
+                toggle.isOn = !toggle.isOn;
+                Frame();
+                return name + (toggle.isOn ? " on" : " off");
             }
             var button = Find<Button>(name).FirstOrDefault();
             if (button == null) return "no active button " + name;
@@ -137,7 +144,8 @@ namespace Runner.Host
             return go.transform.parent == null ? "/" + go.name : Path(go.transform.parent.gameObject) + "/" + go.name;
         }
 
-        /// <summary>The scene's active objects, one line each; a run of alike lines is counted.</summary>
+        /// <summary>The scene's active objects, one line each, with a renderer's colour and an image's
+        /// size; a run of alike lines is counted.</summary>
         public List<string> Show()
         {
             var lines = new List<string>();
@@ -147,6 +155,10 @@ namespace Runner.Host
                 if (go.tag != "Untagged") line += " #" + go.tag;
                 var text = go.GetComponent<Text>();
                 if (text != null) line += " \"" + text.text.Replace("\n", " ") + "\"";
+                var renderer = go.GetComponent<Renderer>();
+                if (renderer != null && renderer.sharedMaterial != null) line += " colour " + renderer.sharedMaterial.color;
+                var image = go.GetComponent<Image>();
+                if (image != null && image.sprite != null) line += " image " + image.sprite.texture.width + "x" + image.sprite.texture.height;
                 if (!(go.transform is RectTransform)) line += " at " + go.transform.position;
                 lines.Add(line);
             }

@@ -6,6 +6,7 @@ using Assets.Scripts.Common;
 using Assets.Scripts.Player;
 using Assets.Scripts.UI;
 using Assets.Scripts.World;
+using Gestures;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityGameApp;
@@ -69,7 +70,10 @@ namespace Runner.Host
         private static T Menu<T>() where T : MonoBehaviour
         {
             Loader();
-            return Ui("Canvas", null, typeof(T), typeof(SimpleDirectionGestureController)).GetComponent<T>();
+            var canvas = Ui("Canvas", null, typeof(T));
+            // The gesture controller hands its swipes to a SceneController beside it.
+            if (canvas.GetComponent<T>() is SceneController) canvas.AddComponent<SimpleDirectionGestureController>();
+            return canvas.GetComponent<T>();
         }
 
         private static void StartScene()
@@ -421,10 +425,11 @@ namespace Runner.Host
                 Box("PointItem", null, new Vector3(0, 0.5f, z), Vector3.one, "PointItem").AddComponent<MeshRenderer>().sharedMaterial = new Material("Point");
             Box("EnemyItem", null, new Vector3(0, 0.5f, 15), Vector3.one, ItemTags.EnemytItem);
             Obj("FollowCamera", null, new Vector3(0, 8, -6), typeof(FollowCameraController));
-            Obj("Bobbing", null, new Vector3(2, 1, 4), typeof(AnimationPositionController)).GetComponent<AnimationPositionController>().OvverideY = true;
+            Obj("Bobbing", hero.transform, new Vector3(2, 1, 4), typeof(AnimationPositionController)).GetComponent<AnimationPositionController>().OvverideY = true;
             var pulse = Obj("Pulse", null, new Vector3(-2, 1, 4), typeof(MeshRenderer), typeof(ColorController));
             pulse.GetComponent<Renderer>().sharedMaterial = new Material("Pulse") { color = new Color(0.5f, 0.2f, 0.2f) };
-            Obj("PulseAll", null, new Vector3(-2, 1, 8), typeof(MaterialController)).GetComponent<MaterialController>().Material = new Material("Shared") { color = new Color(0.5f, 0.2f, 0.2f) };
+            var pulseAll = Obj("PulseAll", null, new Vector3(-2, 1, 8), typeof(MeshRenderer), typeof(MaterialController));
+            pulseAll.GetComponent<Renderer>().sharedMaterial = pulseAll.GetComponent<MaterialController>().Material = new Material("Shared") { color = new Color(0.5f, 0.2f, 0.2f) };
         }
     }
 }

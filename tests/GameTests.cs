@@ -33,8 +33,9 @@ namespace Runner.Tests
 
             Assert.True(Pilot.RunUntil(host, () => Game.State == GameState.EndLevel, 120));
             Assert.True(Pilot.Runner.GetComponent<Animator>().GetBool("Dance"));
-            Assert.True(Fresh.Shown("SkipButton") && Fresh.Shown("ImageStar3") && Fresh.Shown("HighScoreText"));
-            Assert.Equal(3, Game.Settings.GetStarCount(1));
+            Assert.True(Fresh.Shown("SkipButton") && !Fresh.Shown("ImageStar1") && Fresh.Shown("HighScoreText"));
+            Assert.Equal(110, Game.Score.CurrentLevelMaxPoint);
+            Assert.Equal(0, Game.Settings.GetStarCount(1));
             Assert.Equal(10, Game.Settings.HighScore);
             Assert.Equal(2, Game.Settings.LastLevel);
             Assert.Equal(2, Game.Settings.MaxLevel);
@@ -168,6 +169,22 @@ namespace Runner.Tests
             host.Click("PauseButton");
             host.Click("MenuButton");
             Assert.Equal("Settings", Engine.LoadedScene);
+        }
+
+        [Fact]
+        public void With_help_off_the_next_level_hides_the_help_and_starts_on_a_tap()
+        {
+            var host = Fresh.Host("Game2");
+            host.Click("HelpToggle");
+            host.Click("StartButton");
+            host.Click("PauseButton");
+            host.Click("MenuButton");
+            host.Click("PlayButton");
+
+            Assert.False(Fresh.Shown("StartPanel"));
+            Assert.Equal(GameState.NotStart, Game.State);
+            host.Tap();
+            Assert.Equal(GameState.Running, Game.State);
         }
 
         [Fact]

@@ -119,10 +119,18 @@ namespace Runner.Tests
         public void Small_effects_pin_axes_pulse_red_and_cameras_follow()
         {
             var host = Fresh.Host("Hero");
+            var hero = Named("Hero").Single().transform;
+            var camera = Named("FollowCamera").Single();
+            var offset = camera.transform.position - hero.position;
+            host.Tap();
+            host.Wait(0.5f);
+            Assert.Equal(offset, camera.transform.position - hero.position);
+
             var bob = Named("Bobbing").Single().transform;
-            bob.position = new Vector3(3, 5, 4);
-            host.Frame();
-            Assert.Equal(new Vector3(3, 1, 4), bob.position);
+            host.Swipe("up");
+            host.Wait(0.2f);
+            Assert.True(hero.position.y > 0.5f);
+            Assert.Equal(new Vector3(2, 1, hero.position.z + 4), bob.position);
 
             var pulse = Named("Pulse").First().GetComponent<Renderer>().material;
             var shared = Named("PulseAll").Single().GetComponent<MaterialController>().Material;
@@ -131,12 +139,6 @@ namespace Runner.Tests
             Assert.True(reds.Last() < reds.Max() && reds.Min() >= 0.47f);
             Assert.Equal(pulse.color.r, shared.color.r, 3);
 
-            var hero = Named("Hero").Single().transform;
-            var camera = Named("FollowCamera").Single();
-            var offset = camera.transform.position - hero.position;
-            host.Tap();
-            host.Wait(0.5f);
-            Assert.Equal(offset, camera.transform.position - hero.position);
             hero.rotation = Quaternion.Euler(0, 90, 0);
             camera.GetComponent<Assets.Scripts.Player.FollowCameraController>().TurnRight();
             Assert.Equal(hero.position.x - 6, camera.transform.position.x, 3);

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Assets.Scripts;
 using Assets.Scripts.Common;
@@ -63,17 +64,20 @@ namespace Runner.Tests
         }
 
         [Theory]
-        [InlineData("Settings", "left", "Game2")]
-        [InlineData("Settings", "right", "SelectLevel")]
-        [InlineData("Settings", "up", "EndGame")]
-        [InlineData("Pause", "left", "Game2")]
-        [InlineData("Pause", "right", "Settings")]
-        [InlineData("Pause", "up", "EndGame")]
-        public void Swipes_on_Settings_and_Pause_lead_to_their_screens(string scene, string swipe, string next)
+        [InlineData("Settings", "left", "Game2", true)]
+        [InlineData("Settings", "right", "SelectLevel", false)]
+        [InlineData("Settings", "up", "EndGame", true)]
+        [InlineData("Pause", "left", "Game2", false)]
+        [InlineData("Pause", "right", "Settings", false)]
+        [InlineData("Pause", "up", "EndGame", false)]
+        public void Swipes_on_Settings_and_Pause_lead_to_their_screens_and_a_tap_does_not(string scene, string swipe, string next, bool saves)
         {
             var host = Fresh.Host(scene);
+            host.Tap();
+            Assert.Equal(scene, Engine.LoadedScene);
             host.Swipe(swipe);
             Assert.Equal(next, Engine.LoadedScene);
+            Assert.Equal(saves, PlayerPrefs.GetString("SoundMode") != "");
         }
 
         [Fact]
@@ -82,7 +86,9 @@ namespace Runner.Tests
             var host = Fresh.Host("NextLevel");
             Assert.Equal("1", Fresh.Find<Text>("LevelNumber").text);
             Assert.Contains("sound: LevelUp", Engine.Reports);
-            host.Wait(0.9f);
+            host.Swipe("left");
+            Assert.DoesNotContain(Engine.Reports, r => r.StartsWith("exception"));
+            host.Wait(0.84f);
             Assert.Equal("NextLevel", Engine.LoadedScene);
             host.Wait(0.2f);
             Assert.Equal("Game2", Engine.LoadedScene);
@@ -131,12 +137,12 @@ namespace Runner.Tests
         [Fact]
         public void A_script_exception_is_logged_and_tracked_by_GameManager()
         {
-            var host = Fresh.Host("NextLevel");
-            host.Swipe("up");
-            host.Frame();
+            var data = Fresh.Folder();
+            File.WriteAllText(Path.Combine(data, "settings.xml"), "<settings><application id=\"com.example.other\" /></settings>");
+            Fresh.Host("EndGame", data);
 
             Assert.Contains(Engine.Reports, r => r.StartsWith("exception: NullReferenceException"));
-            Assert.Contains(GoogleAnalyticsV4.Hits, h => h.StartsWith("exception") && h.Contains("SimpleDirectionGestureController.Update"));
+            Assert.Contains(GoogleAnalyticsV4.Hits, h => h.StartsWith("exception") && h.Contains("EndGameSceneController.Start"));
         }
     }
 }

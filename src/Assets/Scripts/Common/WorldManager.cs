@@ -86,6 +86,7 @@ namespace Assets.Scripts.Common
                 count += 5;
             }
             _roadDirections = new WayCreator().Generate(count);
+            GameManager.instance.Score.CurrentLevelMaxPoint = _roadDirections.Count * BlockController.COINS_COUNT;
             // _lastPosition is advanced before each tile is placed, so the first tile sits one
             // tile length ahead of this start point.
             _lastPosition = new Vector3(0, 0, -3);

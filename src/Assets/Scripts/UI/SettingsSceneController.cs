@@ -70,7 +70,7 @@ namespace Assets.Scripts.UI
         /// exit save first.
         /// </summary>
         public override void onLeft() {
-            base.PlayButtonClick();
+            PlayButtonClick();
         }
 
         public override void onRight() {
@@ -78,7 +78,7 @@ namespace Assets.Scripts.UI
         }
 
         public override void onUp() {
-            base.ExitButtonClick();
+            ExitButtonClick();
         }
 
         public void SelectLevelButtonClick() {

@@ -42,12 +42,10 @@ namespace Assets.Scripts.UI
                     float swipeX = endPos.x - touchOrigin.x;
                     float swipeY = endPos.y - touchOrigin.y;
                     
-                    // Sets x to -1 so a later Ended with no matching Began is ignored. The
-                    // movement below therefore uses x = -1, not the real start; swipeX and swipeY
-                    // keep the true deltas.
+                    // Sets x to -1 so a later Ended with no matching Began is ignored.
                     touchOrigin.x = -1;
 
-                    Vector2 movement = endPos - touchOrigin;
+                    Vector2 movement = new Vector2(swipeX, swipeY);
                     // Swipes shorter than minMovement screen pixels raise no event.
                     if (movement.magnitude < minMovement)
                         return;

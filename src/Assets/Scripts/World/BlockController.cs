@@ -10,7 +10,7 @@ namespace Assets.Scripts.World
     /// </summary>
     public class BlockController : MonoBehaviour
     {
-        private const int COINS_COUNT = 10;
+        public const int COINS_COUNT = 10;
         private const float COINS_STEP = 3f;
         private const float ITEMS_HEIGHT = 0.7f;
 

@@ -1,11 +1,9 @@
+// Stand-in for the touch-gesture asset whose messages HeroController receives: a finished touch
+// becomes the OnTap or OnSwipeLeft/Right/Up/Down message to the object it sits on.
 using UnityEngine;
 
-namespace Runner.Host
+namespace Gestures
 {
-    /// <summary>
-    /// The gesture source that the hero's scene expects: turns a finished touch into the OnTap or
-    /// OnSwipeLeft/Right/Up/Down message to its own object.
-    /// </summary>
     public class SwipeMessenger : MonoBehaviour
     {
         private const float MinSwipe = 150f;
