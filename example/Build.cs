@@ -70,12 +70,5 @@ namespace Runner.Host
             box.isTrigger = trigger;
             return go;
         }
-
-        public static T With<T>(this GameObject go, Action<T> set = null) where T : Component
-        {
-            var c = go.GetComponent<T>() ?? go.AddComponent<T>();
-            set?.Invoke(c);
-            return c;
-        }
     }
 }

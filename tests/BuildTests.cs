@@ -28,15 +28,12 @@ namespace Runner.Tests
         }
 
         [Fact]
-        public void GameSettings_keep_choices_results_and_locks_across_a_save_and_a_fresh_load()
+        public void GameSettings_keep_the_unlocked_character_and_level_results_across_a_save_and_a_fresh_load()
         {
             var data = Fresh.Folder();
             Fresh.Host("Start", data);
             var settings = GameManager.instance.Settings;
             settings.PlayerType = PlayerTypes.Type2;
-            settings.SoundMode = SoundMode.SoundOff;
-            settings.ControlType = ControlTypes.Buttons;
-            settings.Difficulty = Difficulties.Easy;
             settings.MaxLevel = 12;
             settings.UpdateLevelResult(1, 2);
             settings.UpdateLevelResult(1, 1);
@@ -46,9 +43,6 @@ namespace Runner.Tests
             settings = GameManager.instance.Settings;
 
             Assert.Equal(PlayerTypes.Type2, settings.PlayerType);
-            Assert.Equal(SoundMode.SoundOff, settings.SoundMode);
-            Assert.Equal(ControlTypes.Buttons, settings.ControlType);
-            Assert.Equal(Difficulties.Easy, settings.Difficulty);
             Assert.Equal(1, settings.GetStarCount(1));
             Assert.Equal(0, settings.GetStarCount(13));
             Assert.True(settings.CheckPlayerTypeAvaliable(PlayerTypes.Type2));

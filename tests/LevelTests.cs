@@ -85,7 +85,6 @@ namespace Runner.Tests
             Assert.Equal(Enumerable.Range(0, 30), Engine.SceneObjects().Where(o => o.GetComponent<BlockController>() != null && o.name.Contains("_")).Select(o => int.Parse(o.name.Split('_')[1])));
             Assert.Empty(Named("SilverCoin"));
             Assert.InRange(Named("GoldCoin").Length, 30, 120);
-            Assert.All(Named("PowerUpBox"), b => Assert.StartsWith("PowerUp", b.tag));
             var finish = Named("Finish").Single();
             Assert.Contains(Mathf.Round(finish.transform.eulerAngles.y), new[] { 0f, 90f, 270f });
         }

@@ -131,7 +131,7 @@ namespace Runner.Tests
             host.Click("RateAppButton");
 
             Assert.Contains("leaderboard: showing leaderboard_easy: []", Engine.Reports);
-            Assert.Equal(new[] { "market://details?id=com.example.princessrun2" }, Application.OpenedUrls);
+            Assert.Equal(new[] { "market://details?id=" + GameManager.PACKAGE_NAME }, Application.OpenedUrls);
         }
 
         [Fact]

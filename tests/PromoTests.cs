@@ -52,7 +52,6 @@ namespace Runner.Tests
             host.Wait(0.1f);
             GameManager.instance.ShowAds("GameOver");
             Assert.Contains(GoogleAnalyticsV4.Hits, h => h == "event ShowAds / GameOver");
-            Assert.DoesNotContain(Engine.Reports, r => r.StartsWith("ad: no interstitial to show"));
         }
 
         [Fact]

@@ -14,19 +14,18 @@ namespace Promo
     public sealed class PromoServer
     {
         private readonly TcpListener _listener;
-        private readonly string _root;
+        private readonly string _root = Path.Combine(AppContext.BaseDirectory, "promo");
 
-        private PromoServer(string root)
+        private PromoServer()
         {
-            _root = Path.GetFullPath(root);
             _listener = new TcpListener(IPAddress.Loopback, 0);
         }
 
         public string Address { get { return "http://127.0.0.1:" + ((IPEndPoint)_listener.LocalEndpoint).Port + "/"; } }
 
-        public static PromoServer Start(string root = null)
+        public static PromoServer Start()
         {
-            var server = new PromoServer(root ?? Path.Combine(AppContext.BaseDirectory, "promo"));
+            var server = new PromoServer();
             server._listener.Start();
             Task.Run(server.Accept);
             return server;

@@ -28,10 +28,10 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
     }
 
+    /// <summary>The stand-in's animator has no states, so no state name matches.</summary>
     public struct AnimatorStateInfo
     {
-        private string _name;
-        public bool IsName(string name) { return _name == name; }
+        public bool IsName(string name) { return false; }
     }
 
     public class AudioClip : Object
@@ -92,12 +92,10 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture.name };
+            return new Sprite { texture = texture, name = texture.name };
         }
     }
 }

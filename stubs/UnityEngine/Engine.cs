@@ -54,8 +54,6 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
-        public static bool HasScene(string name) { return scenes.ContainsKey(name); }
-
         /// <summary>Builds a prefab: an asset outside every scene that Instantiate copies.</summary>
         public static GameObject Prefab(Func<GameObject> build)
         {

@@ -80,8 +80,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -140,8 +138,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
-
         public void SetActive(bool value)
         {
             if (activeSelf_ == value) return;
@@ -155,8 +151,6 @@ namespace UnityEngine
         {
             return Engine.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
         }
-
-        public void SendMessage(string methodName) { SendMessage(methodName, null); }
 
         public void SendMessage(string methodName, object value)
         {
@@ -230,9 +224,7 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -243,15 +235,11 @@ namespace UnityEngine
     {
         public readonly Type[] Types;
         public RequireComponent(Type type) { Types = new[] { type }; }
-        public RequireComponent(Type type, Type type2) { Types = new[] { type, type2 }; }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
-
     /// <summary>
-    /// Instantiate: copies a whole tree with its components. Scripts keep their public and
-    /// [SerializeField] fields, the engine's own components all their state; references into the
+    /// Instantiate: copies a whole tree with its components. Scripts keep their public fields, the
+    /// engine's own components all their state; references into the
     /// original tree are pointed at the matching part of the copy.
     /// </summary>
     internal static class Cloner
@@ -311,7 +299,7 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly) continue;
-                    if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (!engineType && !f.IsPublic) continue;
                     f.SetValue(dst, Remap(f.GetValue(src), map));
                 }
             }

@@ -105,7 +105,7 @@ namespace UnityEngine
         public CollisionFlags Move(Vector3 motion)
         {
             var start = transform.position;
-            var hits = new List<(Collider, int, float)>();
+            var hits = new List<Collider>();
             var flags = CollisionFlags.None;
             foreach (var axis in new[] { 1, 0, 2 })
             {
@@ -116,16 +116,8 @@ namespace UnityEngine
             }
             isGrounded = (flags & CollisionFlags.Below) != 0 || motion.y <= 0 && Physics.Sweep(this, bounds, 1, -0.01f, null) > -0.01f;
             velocity = Time.deltaTime > 0 ? (transform.position - start) / Time.deltaTime : Vector3.zero;
-            foreach (var (c, axis, dir) in hits)
-            {
-                var hit = new ControllerColliderHit
-                {
-                    controller = this, collider = c, gameObject = c.gameObject,
-                    moveDirection = motion.normalized, moveLength = motion.magnitude,
-                    normal = Bounds.Add(Vector3.zero, axis, -dir), point = transform.position,
-                };
-                gameObject.SendMessage("OnControllerColliderHit", hit);
-            }
+            foreach (var c in hits)
+                gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { gameObject = c.gameObject });
             Physics.UpdateTriggers(this);
             return flags;
         }
@@ -133,33 +125,22 @@ namespace UnityEngine
 
     public class ControllerColliderHit
     {
-        public CharacterController controller;
-        public Collider collider;
         public GameObject gameObject;
-        public Vector3 point, normal, moveDirection;
-        public float moveLength;
-        public Transform transform { get { return gameObject.transform; } }
     }
 
     public class Collision
     {
-        public Collider collider;
         public GameObject gameObject;
-        public Vector3 relativeVelocity;
-        public Transform transform { get { return gameObject.transform; } }
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Impulse, VelocityChange }
 
-    [Flags]
-    public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112, FreezePosition = 14, FreezeAll = 126 }
+    public enum RigidbodyConstraints { FreezeRotation = 112 }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity;
         public float mass = 1;
-        public bool useGravity = true;
-        public bool isKinematic;
         public RigidbodyConstraints constraints;
         internal readonly HashSet<Collider> touching = new HashSet<Collider>();
 
@@ -170,7 +151,6 @@ namespace UnityEngine
             switch (mode)
             {
                 case ForceMode.Force: velocity += force * (Time.deltaTime / mass); break;
-                case ForceMode.Acceleration: velocity += force * Time.deltaTime; break;
                 case ForceMode.Impulse: velocity += force / mass; break;
                 default: velocity += force; break;
             }
@@ -187,9 +167,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point, normal;
-        public float distance;
-        public Transform transform { get { return collider?.transform; } }
+        public Vector3 normal;
     }
 
     public static class Physics
@@ -204,7 +182,7 @@ namespace UnityEngine
 
         /// <summary>How far a box may move along one axis before a solid box stops it; the boxes that
         /// stop it are added to hits.</summary>
-        internal static float Sweep(Component mover, Bounds box, int axis, float d, List<(Collider, int, float)> hits)
+        internal static float Sweep(Component mover, Bounds box, int axis, float d, List<Collider> hits)
         {
             if (d == 0) return 0;
             var moved = box.Shift(d, axis);
@@ -220,7 +198,7 @@ namespace UnityEngine
                 if (d > 0 ? limit < allowed : limit > allowed) allowed = limit;
             }
             foreach (var (c, limit) in stops)
-                if (Math.Abs(limit - allowed) < 1e-3f) hits?.Add((c, axis, Math.Sign(d)));
+                if (Math.Abs(limit - allowed) < 1e-3f) hits?.Add(c);
             return d > 0 ? Math.Max(0, allowed) : Math.Min(0, allowed);
         }
 
@@ -258,14 +236,13 @@ namespace UnityEngine
             if (dt <= 0) return;
             foreach (var body in Engine.LiveObjects().Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Rigidbody>()).ToList())
             {
-                if (body.destroyed || body.isKinematic) continue;
+                if (body.destroyed) continue;
                 var self = body.gameObject.GetComponent<Collider>();
-                if (body.useGravity) body.velocity += gravity * dt;
-                var hits = new List<(Collider, int, float)>();
+                body.velocity += gravity * dt;
                 foreach (var axis in new[] { 1, 0, 2 })
                 {
                     var want = Bounds.Get(body.velocity, axis) * dt;
-                    var d = self == null ? want : Sweep(body, self.bounds, axis, want, hits);
+                    var d = self == null ? want : Sweep(body, self.bounds, axis, want, null);
                     body.position = Bounds.Add(body.position, axis, d);
                     if (Math.Abs(d - want) > 1e-6f) body.velocity = Bounds.Add(body.velocity, axis, -Bounds.Get(body.velocity, axis));
                 }
@@ -274,8 +251,8 @@ namespace UnityEngine
                 var touching = new HashSet<Collider>(Colliders().Where(c => !c.isTrigger && c.gameObject != body.gameObject && Touches(box, c.bounds)));
                 foreach (var c in touching.Where(c => !body.touching.Contains(c)))
                 {
-                    body.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = c, gameObject = c.gameObject, relativeVelocity = body.velocity });
-                    c.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = self, gameObject = body.gameObject, relativeVelocity = body.velocity });
+                    body.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = c.gameObject });
+                    c.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = body.gameObject });
                 }
                 body.touching.Clear();
                 body.touching.UnionWith(touching);
@@ -329,8 +306,8 @@ namespace UnityEngine
                 best = tmin;
                 hitInfo = new RaycastHit
                 {
-                    collider = c, distance = tmin, point = ray.origin + ray.direction * tmin,
-                    normal = hitAxis < 0 ? -ray.direction : Bounds.Add(Vector3.zero, hitAxis, -Math.Sign(Bounds.Get(ray.direction, hitAxis))),
+                    collider = c,
+                    normal = Bounds.Add(Vector3.zero, hitAxis, -Math.Sign(Bounds.Get(ray.direction, hitAxis))),
                 };
             }
             return hitInfo.collider != null;

@@ -26,16 +26,15 @@ namespace UnityEngine
         }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Ended }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }
 
-    public enum KeyCode { None = 0, Escape = 27, Home = 278, Menu = 319 }
+    public enum KeyCode { Escape = 27, Home = 278, Menu = 319 }
 
     /// <summary>The host puts this frame's touches and held keys here; they clear after the frame.</summary>
     public static class Input
@@ -55,7 +54,7 @@ namespace UnityEngine
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Exception }
 
     public static class Application
     {
@@ -155,7 +154,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) { Application.Log(message?.ToString(), "", LogType.Log); }
         public static void LogWarning(object message) { Application.Log(message?.ToString(), "", LogType.Warning); }
         public static void LogError(object message) { Application.Log(message?.ToString(), "", LogType.Error); }
         public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }

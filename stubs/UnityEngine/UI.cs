@@ -7,16 +7,11 @@ using System.Reflection;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-
-    /// <summary>Listeners as a scene saves them (a target object and a method name, kept through
-    /// Instantiate) and ones added at run time.</summary>
+    /// <summary>Listeners as a scene saves them: a target object and a method name, kept through
+    /// Instantiate.</summary>
     public class UnityEvent
     {
         private readonly List<(Object target, string method)> persistent = new List<(Object, string)>();
-        private readonly List<UnityAction> runtime = new List<UnityAction>();
-
-        public void AddListener(UnityAction call) { runtime.Add(call); }
 
         public void AddPersistentListener(Object target, string method) { persistent.Add((target, method)); }
 
@@ -29,7 +24,6 @@ namespace UnityEngine.Events
                 try { m.Invoke(target, null); }
                 catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
             }
-            foreach (var call in runtime.ToList()) call();
         }
 
         internal UnityEvent CloneWith(Dictionary<Object, Object> map)

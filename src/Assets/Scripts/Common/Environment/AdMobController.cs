@@ -18,9 +18,25 @@ namespace Assets.Scripts.Common.Environment
         public void RequestInterstitial()
         {
             _interstitial = new InterstitialAd(INTERSTITIAL_ID);
-            _interstitial.OnAdClosed += (sender, e) => AdClosed?.Invoke(sender, e);
-            _interstitial.OnAdFailedToLoad += (sender, e) => AdFailedToLoad?.Invoke(sender, e);
+            _interstitial.OnAdClosed += OnAdClosed;
+            _interstitial.OnAdFailedToLoad += OnAdFailedToLoad;
             _interstitial.LoadAd(new AdRequest.Builder().Build());
+        }
+
+        private void OnAdClosed(object sender, EventArgs e)
+        {
+            if (AdClosed != null)
+            {
+                AdClosed(sender, e);
+            }
+        }
+
+        private void OnAdFailedToLoad(object sender, EventArgs e)
+        {
+            if (AdFailedToLoad != null)
+            {
+                AdFailedToLoad(sender, e);
+            }
         }
 
         /// <summary>
