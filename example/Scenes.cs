@@ -70,10 +70,10 @@ namespace Runner.Host
         private static T Menu<T>() where T : MonoBehaviour
         {
             Loader();
-            var canvas = Ui("Canvas", null, typeof(T));
+            var controller = Ui<T>("Canvas", null);
             // The gesture controller hands its swipes to a SceneController beside it.
-            if (canvas.GetComponent<T>() is SceneController) canvas.AddComponent<SimpleDirectionGestureController>();
-            return canvas.GetComponent<T>();
+            if (controller is SceneController) controller.gameObject.AddComponent<SimpleDirectionGestureController>();
+            return controller;
         }
 
         private static void StartScene()
@@ -224,20 +224,20 @@ namespace Runner.Host
         }
 
         /// <summary>A coin or a life: a small trigger that the runner picks up.</summary>
-        private static GameObject Pickup(string name, bool live, string tag = "Untagged")
+        private static GameObject Pickup(string name, bool live)
         {
             return Engine.Prefab(() =>
             {
-                var go = Box(name, null, Vector3.zero, new Vector3(0.6f, 0.6f, 0.6f), tag, true);
+                var go = Box(name, null, Vector3.zero, new Vector3(0.6f, 0.6f, 0.6f), "Untagged", true);
                 go.AddComponent<PickupItemController>().IsLive = live;
                 return go;
             });
         }
 
         /// <summary>A road box whose top is at y = -0.1, where the runner's feet rest.</summary>
-        private static void Road(Transform t, float xMin, float xMax, float zMin, float zMax, string name = "Road")
+        private static void Road(Transform t, float xMin, float xMax, float zMin, float zMax)
         {
-            Box(name, t, new Vector3((xMin + xMax) / 2, -0.6f, (zMin + zMax) / 2), new Vector3(xMax - xMin, 1, zMax - zMin));
+            Box("Road", t, new Vector3((xMin + xMax) / 2, -0.6f, (zMin + zMax) / 2), new Vector3(xMax - xMin, 1, zMax - zMin));
         }
 
         /// <summary>A 100 by 100 tile over a Ground floor, pivot at the middle of its far edge.</summary>

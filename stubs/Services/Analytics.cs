@@ -17,7 +17,7 @@ public class GoogleAnalyticsV4 : MonoBehaviour
 
     public void LogScreen(AppViewHitBuilder builder) { Hit("screen " + builder.ScreenName); }
 
-    public void LogException(ExceptionHitBuilder builder) { Hit(string.Format("exception {0} (fatal: {1})", builder.Description, builder.Fatal)); }
+    public void LogException(ExceptionHitBuilder builder) { LogException(builder.Description, builder.Fatal); }
 
     public void LogException(string exceptionDescription, bool isFatal) { Hit(string.Format("exception {0} (fatal: {1})", exceptionDescription, isFatal)); }
 }

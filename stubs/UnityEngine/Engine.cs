@@ -78,10 +78,8 @@ namespace UnityEngine
             if (!go.isAsset) objects.Add(go);
         }
 
-        internal static IEnumerable<GameObject> LiveObjects() { return objects.Where(o => !o.destroyed).ToList(); }
-
         /// <summary>The scene's objects as a player would find them: live ones, in creation order.</summary>
-        public static IReadOnlyList<GameObject> SceneObjects() { return LiveObjects().ToList(); }
+        public static IReadOnlyList<GameObject> SceneObjects() { return objects.Where(o => !o.destroyed).ToList(); }
 
         internal static void QueueDestroy(Object obj)
         {
@@ -215,8 +213,11 @@ namespace UnityEngine
             }
             else if (obj is Component c)
             {
-                if (c is MonoBehaviour b && b.awoken) Invoke(b, "OnDestroy", null);
-                if (c is MonoBehaviour mb) mb.StopAllCoroutines();
+                if (c is MonoBehaviour b)
+                {
+                    if (b.awoken) Invoke(b, "OnDestroy", null);
+                    b.StopAllCoroutines();
+                }
                 c.destroyed = true;
             }
         }

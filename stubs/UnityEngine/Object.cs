@@ -59,7 +59,7 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            foreach (var go in Engine.LiveObjects())
+            foreach (var go in Engine.SceneObjects())
             {
                 if (!go.activeInHierarchy) continue;
                 var c = go.GetComponent(type);
@@ -119,8 +119,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var needed in req.Types)
-                    if (needed != null && GetComponent(needed) == null) AddComponent(needed);
+                if (GetComponent(req.Type) == null) AddComponent(req.Type);
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             if (InScene && activeInHierarchy && !Engine.deferAwake) Engine.Awake(c);
@@ -149,7 +148,7 @@ namespace UnityEngine
 
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
-            return Engine.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+            return Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
         }
 
         public void SendMessage(string methodName, object value)
@@ -233,14 +232,14 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public readonly Type[] Types;
-        public RequireComponent(Type type) { Types = new[] { type }; }
+        public readonly Type Type;
+        public RequireComponent(Type type) { Type = type; }
     }
 
     /// <summary>
     /// Instantiate: copies a whole tree with its components. Scripts keep their public fields, the
-    /// engine's own components all their state; references into the
-    /// original tree are pointed at the matching part of the copy.
+    /// engine's own components all their state; references into the original tree are pointed at
+    /// the matching part of the copy.
     /// </summary>
     internal static class Cloner
     {

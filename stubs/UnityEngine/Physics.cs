@@ -177,7 +177,7 @@ namespace UnityEngine
 
         private static IEnumerable<Collider> Colliders()
         {
-            return Engine.LiveObjects().SelectMany(o => o.components.OfType<Collider>()).Where(c => c.Live);
+            return Engine.SceneObjects().SelectMany(o => o.components.OfType<Collider>()).Where(c => c.Live);
         }
 
         /// <summary>How far a box may move along one axis before a solid box stops it; the boxes that
@@ -234,7 +234,7 @@ namespace UnityEngine
         internal static void Simulate(float dt)
         {
             if (dt <= 0) return;
-            foreach (var body in Engine.LiveObjects().Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Rigidbody>()).ToList())
+            foreach (var body in Engine.SceneObjects().Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Rigidbody>()).ToList())
             {
                 if (body.destroyed) continue;
                 var self = body.gameObject.GetComponent<Collider>();
