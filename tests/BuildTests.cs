@@ -43,7 +43,7 @@ namespace Runner.Tests
             settings = GameManager.instance.Settings;
 
             Assert.Equal(PlayerTypes.Type2, settings.PlayerType);
-            Assert.Equal(1, settings.GetStarCount(1));
+            Assert.Equal(2, settings.GetStarCount(1));
             Assert.Equal(0, settings.GetStarCount(13));
             Assert.True(settings.CheckPlayerTypeAvaliable(PlayerTypes.Type2));
             Assert.False(settings.CheckPlayerTypeAvaliable(PlayerTypes.Type3));

@@ -41,6 +41,9 @@ namespace Runner.Tests
             Assert.Equal(2, Game.Settings.MaxLevel);
             Assert.Contains("leaderboard: 10 reported to leaderboard_normal", Engine.Reports);
 
+            Game.Settings.ShowHelp = false;
+            host.Tap();
+            Assert.Equal(GameState.EndLevel, Game.State);
             host.Click("SkipButton");
             Assert.Equal("NextLevel", Engine.LoadedScene);
             host.Wait(1.2f);

@@ -203,7 +203,7 @@ namespace Assets.Scripts
         /// <summary>
         /// level is 1-based. A cached level is replaced only by a higher result. Otherwise the
         /// result is appended, which lands at index level-1 only when level equals Count+1. The
-        /// stored key always receives the given result.
+        /// stored key receives the cached (best) result, or the given one when appended.
         /// </summary>
         public void UpdateLevelResult(int level, int result)
         {
@@ -213,6 +213,7 @@ namespace Assets.Scripts
                 {
                     _levelResults[level-1] = result;
                 }
+                result = _levelResults[level-1];
             }
             else
             {

@@ -760,12 +760,12 @@ namespace Assets.Scripts.Player
 		}
 
 		/// <summary>
-		/// Starts the run when help is off and the game is not running; after a crash, respawns
+		/// Starts the run when help is off and the level has not started; after a crash, respawns
 		/// only after more than a second.
 		/// </summary>
 		public void Tap()
 		{
-			if (!GameManager.instance.Settings.ShowHelp && GameManager.instance.State != GameState.Running && !_dead)
+			if (!GameManager.instance.Settings.ShowHelp && GameManager.instance.State == GameState.NotStart && !_dead)
 			{
 				GameManager.instance.State = GameState.Running;
 				StartMove();
