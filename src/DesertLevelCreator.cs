@@ -30,9 +30,7 @@ public class DesertLevelCreator : BaseWorldCreator
     }
     private void CreateCactus(Vector3 position)
     {
-        // The int Range excludes its upper bound and this passes Count - 1, so the last prefab in
-        // LandPrefabs is never chosen.
-        int id = UnityEngine.Random.Range(0, LandPrefabs.Count - 1);
+        int id = UnityEngine.Random.Range(0, LandPrefabs.Count);
         float scale = 1f;
         var obj = (GameObject)Instantiate(LandPrefabs[id], position, Quaternion.identity);
         obj.transform.localScale = new Vector3(scale, scale, scale);

@@ -33,8 +33,7 @@ public class ForestLevelCreator : BaseWorldCreator
     }
     private void CreateTree(Vector3 position)
     {
-        // The last prefab in LandPrefabs is never chosen, for the same reason as in the desert.
-        int id = UnityEngine.Random.Range(0, LandPrefabs.Count - 1);
+        int id = UnityEngine.Random.Range(0, LandPrefabs.Count);
         float scale = UnityEngine.Random.Range(0.3f, 0.5f);
         var obj = (GameObject)Instantiate(LandPrefabs[id], position, Quaternion.identity);
         obj.transform.localScale = new Vector3(scale, scale, scale);

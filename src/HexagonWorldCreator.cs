@@ -388,7 +388,7 @@ public class HexagonWorldCreator : MonoBehaviour
             for (int j = 1; j <= count; j++)
             {
                 var go = Instantiate(SilverCoinPrefab, _position + new Vector3(0, 0.25f, -0.6f*j), GoldCoinPrefab.transform.rotation);
-                go.transform.localRotation = new Quaternion(go.transform.localRotation.x, angle, go.transform.localRotation.z, go.transform.localRotation.w);
+                go.transform.localRotation = Quaternion.Euler(go.transform.localEulerAngles.x, angle, go.transform.localEulerAngles.z);
                 angle += 45;
             }
 
@@ -411,7 +411,7 @@ public class HexagonWorldCreator : MonoBehaviour
                 // is 0.25 while y stays 0.
                 Vector3 position = new Vector3(_position.x, 0.25f, _position.z) + new Vector3(0, 0.25f, -0.6f*j);
                 var go = Instantiate(GoldCoinPrefab, position, GoldCoinPrefab.transform.rotation);
-                go.transform.localRotation = new Quaternion(go.transform.localRotation.x, angle, go.transform.localRotation.z, go.transform.localRotation.w);
+                go.transform.localRotation = Quaternion.Euler(go.transform.localEulerAngles.x, angle, go.transform.localEulerAngles.z);
 
                 angle += 45;
             }

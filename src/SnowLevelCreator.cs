@@ -34,7 +34,7 @@ public class SnowLevelCreator : BaseWorldCreator
 
     private void CreateTree(Vector3 position)
     {
-        int value = UnityEngine.Random.Range(0, LandPrefabs.Count - 1);
+        int value = UnityEngine.Random.Range(0, LandPrefabs.Count);
 
         GameObject target = (GameObject)Instantiate(LandPrefabs[value], position, Quaternion.identity);
         target.AddComponent<RoadBlockController>();

@@ -32,7 +32,7 @@ public class VulcanoLevelCreator : BaseWorldCreator
 
     private void CreateStone(Vector3 position)
     {
-        int value = UnityEngine.Random.Range(0, LandPrefabs.Count - 1);
+        int value = UnityEngine.Random.Range(0, LandPrefabs.Count);
         float scale = UnityEngine.Random.Range(0.5f, 1f);
 
         GameObject target = (GameObject)Instantiate(LandPrefabs[value], position, Quaternion.identity);

@@ -100,6 +100,13 @@ namespace Runner.Tests
             Assert.Equal(145, Pilot.Position.z, 3);
             Assert.Equal(PlayerLine.Right, Pilot.Runner._currentLine);
             Assert.Equal(3, Game.Score.Live);
+
+            var capsule = Pilot.Runner.GetComponent<CharacterController>();
+            var height = capsule.height;
+            host.Swipe("down");
+            Assert.True(capsule.height < height);
+            host.Wait(0.5f);
+            Assert.Equal(height, capsule.height);
         }
 
         [Fact]

@@ -16,20 +16,21 @@ namespace Runner.Tests
         }
 
         [Theory]
-        [InlineData(Difficulties.Easy)]
-        [InlineData(Difficulties.Normal)]
-        public void Way_lays_a_climbing_road_with_coins_barriers_past_block_ten_and_a_finish(Difficulties difficulty)
+        [InlineData(Difficulties.Easy, 1, 35)]
+        [InlineData(Difficulties.Normal, 13, 90)]
+        public void Way_lays_a_climbing_road_with_coins_barriers_past_block_ten_and_a_finish(Difficulties difficulty, int level, int length)
         {
-            var data = Fresh.Folder();
-            Fresh.Host("Start", data);
-            PlayerPrefs.SetString("Difficulty", difficulty.ToString());
+            var host = Fresh.Host("Start");
+            GameManager.instance.Settings.Difficulty = difficulty;
+            GameManager.instance.Score.Level = level;
             Random.InitState(3);
-            Fresh.Host("Way", data);
+            Engine.LoadLevel("Way");
+            host.Frame();
 
             var blocks = Engine.SceneObjects().Where(o => o.transform.parent == null && o.GetComponent<BlockController>() != null).ToList();
             var finish = blocks.Last();
             var road = blocks.Take(blocks.Count - 1).ToList();
-            Assert.Equal(35, road.Count);
+            Assert.Equal(length, road.Count);
             Assert.Equal("Finish", finish.name);
             Assert.Equal(road.Last().GetComponent<BlockController>().Direction, finish.GetComponent<BlockController>().Direction);
             Assert.Contains(road, b => b.transform.position.y > 0.9f);
@@ -57,7 +58,7 @@ namespace Runner.Tests
 
             Assert.Equal(54, Named("Road").Length);
             Assert.Equal(55, Named("GoldCoin").Length + Named("SilverCoin").Length);
-            Assert.Equal(66, GameManager.instance.Score.CurrentLevelMaxPoint);
+            Assert.Equal(2 * Named("GoldCoin").Length + Named("SilverCoin").Length, GameManager.instance.Score.CurrentLevelMaxPoint);
             var lives = Named("LiveItem").Select(l => l.transform.position.z).ToList();
             Assert.True(lives[0] >= 10 && lives[0] <= 110 / 3f && lives[1] >= 55 && lives[1] <= 220 / 3f && lives[2] >= 550 / 6f);
             Assert.Equal(Enumerable.Range(0, 14).Select(i => 10 + 7.5f * i), Named("Barrier").Select(b => b.transform.position.z));

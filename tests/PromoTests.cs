@@ -52,6 +52,12 @@ namespace Runner.Tests
             host.Wait(0.1f);
             GameManager.instance.ShowAds("GameOver");
             Assert.Contains(GoogleAnalyticsV4.Hits, h => h == "event ShowAds / GameOver");
+
+            host = Fresh.Host("GameOver", data);
+            host.Wait(0.1f);
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            GameManager.instance.ShowAds("GameOver");
+            Assert.True(GameManager.instance.AdClosed);
         }
 
         [Fact]

@@ -131,9 +131,11 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Scripts that take this frame's calls; an object already waiting for its destroy
+        /// (such as one that destroyed itself in Awake) takes none.</summary>
         private static List<MonoBehaviour> Running()
         {
-            return objects.Where(o => !o.destroyed && o.activeInHierarchy)
+            return objects.Where(o => !o.destroyed && !o.destroyPending && o.activeInHierarchy)
                 .SelectMany(o => o.components.OfType<MonoBehaviour>())
                 .Where(b => b.awoken && b.enabled && !b.destroyed).ToList();
         }

@@ -160,7 +160,7 @@ namespace UnityEngine
 
         public static void LogException(Exception exception)
         {
-            Application.Log(exception.GetType().Name + ": " + exception.Message, exception.ToString(), LogType.Exception);
+            Application.Log(exception.GetType().Name + ": " + exception.Message, exception.StackTrace, LogType.Exception);
         }
     }
 

@@ -46,6 +46,7 @@ namespace Assets.Scripts
             else if (instance != this)
             {
                 Destroy(gameObject);
+                return;
             }
             DontDestroyOnLoad(gameObject);
             // Registers a custom creator for http requests. This happens before InitPromoSettings
@@ -125,7 +126,7 @@ namespace Assets.Scripts
         {
             if (type == LogType.Exception)
             {
-                exceptionMsg = stackTrace;
+                exceptionMsg = condition + "\n" + stackTrace;
             }
         }
 
@@ -161,8 +162,9 @@ namespace Assets.Scripts
                 exceptionMsg = null;
             }
             // Ads are set up once, on the first frame where settings exist, either loaded or
-            // default. This can be several frames after Awake when the download is slow.
-            if (!_adsInit && _promoSettingsProvider.Settings != null)
+            // default, and the device is online. This can be several frames after Awake when the
+            // download is slow.
+            if (!_adsInit && _promoSettingsProvider.Settings != null && Application.internetReachability != NetworkReachability.NotReachable)
             {
                 _adsInit = true;
                 InitAds();
@@ -175,8 +177,8 @@ namespace Assets.Scripts
             if (ADS_ENABLED)
             {
                 _advertisementController = AdvertisementManager.CreateController(_promoSettingsProvider.Settings.AdNetwork);
-                // Ad events are subscribed only when online at startup. Otherwise AdClosed relies
-                // on ShowAds setting it directly.
+                // Update calls this only once the device is online; until then there is no
+                // controller and ShowAds sets AdClosed directly.
                 if (Application.internetReachability == NetworkReachability.ReachableViaCarrierDataNetwork || Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork)
                 {
                     _advertisementController.RequestInterstitial();
@@ -334,6 +336,7 @@ namespace Assets.Scripts
 
         void OnDestroy()
         {
+            Application.logMessageReceived -= HandleException;
             if (_advertisementController != null)
             {
                 _advertisementController.DestroyInterstitial();

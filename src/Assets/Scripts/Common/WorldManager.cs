@@ -190,7 +190,7 @@ namespace Assets.Scripts.Common
         private void DeleteTile()
         {
             // At least TilesOnScreen tiles are kept, and only the oldest one is removed.
-            if (_tiles.Count < TilesOnScreen)
+            if (_tiles.Count <= TilesOnScreen)
             {
                 return;
             }
@@ -282,8 +282,7 @@ namespace Assets.Scripts.Common
             GameObject player;
             try
             {
-                // PlayerType is used as a list index. An out-of-range type falls back to prefab 0,
-                // but that fallback still reads the rotation of prefab 1.
+                // PlayerType is used as a list index. An out-of-range type falls back to prefab 0.
                 int playerIndex = (int)GameManager.instance.Settings.PlayerType;
                 player = (GameObject)Instantiate(PlayerPrefabs[playerIndex],
                                             new Vector3(0, 0, 0), PlayerPrefabs[playerIndex].transform.rotation);
@@ -292,7 +291,7 @@ namespace Assets.Scripts.Common
             catch (Exception)
             {
                 player = (GameObject)Instantiate(PlayerPrefabs[0],
-                                            new Vector3(0, 0, 0), PlayerPrefabs[1].transform.rotation);
+                                            new Vector3(0, 0, 0), PlayerPrefabs[0].transform.rotation);
             }
             _playerTransform = player.GetComponent<Transform>();
             _playerController = player.GetComponent<PlayerController>();

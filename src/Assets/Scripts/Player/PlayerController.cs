@@ -108,7 +108,7 @@ namespace Assets.Scripts.Player
 		private float posX;
 		private float posY;
 		/// <summary>
-		/// posZ holds the z where the current slide began.
+		/// posX and posZ hold the x and z where the current slide began.
 		/// </summary>
 		private float posZ;
 		#endregion
@@ -140,6 +140,7 @@ namespace Assets.Scripts.Player
 		/// Request flag that Update consumes to start the shield coroutine.
 		/// </summary>
 		private bool _viewCover = false;
+		private int _coverCount;
 
 		private Vector3 startPoint;
 
@@ -226,10 +227,10 @@ namespace Assets.Scripts.Player
 				_deadTime += Time.deltaTime;
 			}
 
-			// Slide distance is measured on world z only.
+			// A slide ends once the runner has moved slideLimit along world x or z.
 			if (_slide && !_dead)
 			{
-				if (Mathf.Abs(_transform.position.z - posZ) > slideLimit)
+				if (Mathf.Abs(_transform.position.z - posZ) > slideLimit || Mathf.Abs(_transform.position.x - posX) > slideLimit)
 				{
 					ScaleCapsuleForSlide(false);
 				}
@@ -255,7 +256,7 @@ namespace Assets.Scripts.Player
 				if (Math.Abs(leftRightVector.z) >= 1)
 				{
 					if ((moveDirection.z > 0 && (_transform.position.z >= leftRightToPoint.z || _transform.position.z - startPoint.z > 2)) ||
-						(moveDirection.z < 0 && (_transform.position.z <= leftRightToPoint.z || _transform.position.z + startPoint.z < 2)))
+						(moveDirection.z < 0 && (_transform.position.z <= leftRightToPoint.z || startPoint.z - _transform.position.z > 2)))
 					{
 						moveLeftRight = false;
 						moveDirection.z = 0;
@@ -311,6 +312,7 @@ namespace Assets.Scripts.Player
 				// y = 0 on the ground.
 				_characterController.height = _characterController.height/3f;
 				_characterController.center = _characterController.center/3f;
+				posX = transform.position.x;
 				posZ = transform.position.z;
 
 				_slide = true;
@@ -388,15 +390,19 @@ namespace Assets.Scripts.Player
 
 		/// <summary>
 		/// While _cover is set, enemy items are destroyed without costing a life; ground hits still
-		/// kill.
+		/// kill. A shield started while another is on runs its own full 4 seconds.
 		/// </summary>
 		IEnumerator CoverFunc()
 		{
+			var cover = ++_coverCount;
 			_cover = true;
 			CoverEffect.SetActive(true);
 			yield return new WaitForSeconds(4.0f);
-			CoverEffect.SetActive(false);
-			_cover = false;
+			if (cover == _coverCount)
+			{
+				CoverEffect.SetActive(false);
+				_cover = false;
+			}
 		}
 
 		/// <summary>
@@ -861,7 +867,7 @@ namespace Assets.Scripts.Player
 				if (FailEffect != null)
 				{
 					var clone = (GameObject)Instantiate(FailEffect, position, Quaternion.identity);
-					clone.transform.rotation = new Quaternion(90, 0, 0, 0);
+					clone.transform.rotation = Quaternion.Euler(90, 0, 0);
 					clone.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
 				}
 			}

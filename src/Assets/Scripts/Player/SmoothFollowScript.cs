@@ -15,7 +15,7 @@ namespace Assets.Scripts.Player
 		public float height = 10.0f;
 		public float heightDamping = 2.0f;
 		/// <summary>
-		/// Resting yaw damping; SetRotation raises it to 3 for one second.
+		/// Resting yaw damping; SetRotation raises it to 3 for one second after its latest call.
 		/// </summary>
 		public float rotationDamping = 0.8f;
 
@@ -26,6 +26,7 @@ namespace Assets.Scripts.Player
 		private Vector3 position;
 
 	    private bool rotation = false;
+	    private int rotationCount;
 		// Use this for initialization
 		private void Start ()
 		{
@@ -98,9 +99,13 @@ namespace Assets.Scripts.Player
 
 	    private IEnumerator ChangeRotationDamping()
 	    {
+	        var count = ++rotationCount;
 	        rotationDamping = 3;
             yield return new WaitForSeconds(1.0f);
-            rotationDamping = 0.8f;
+            if (count == rotationCount)
+            {
+                rotationDamping = 0.8f;
+            }
 	    }
 
         /// <summary>

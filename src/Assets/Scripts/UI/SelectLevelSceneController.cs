@@ -65,7 +65,7 @@ namespace Assets.Scripts.UI
 
         /// <summary>
         /// There is no upper bound, so pages past the last real level get built anyway. The old
-        /// page is only deactivated here, while DownLevelClickButton also destroys it.
+        /// page is destroyed, as in DownLevelClickButton.
         /// </summary>
         public void UpLevelsClickButton()
         {
@@ -73,6 +73,7 @@ namespace Assets.Scripts.UI
 
             currentNumber++;
             currentGroup.SetActive(false);
+            Object.Destroy(currentGroup);
             CreateGroupButons();
         }
 

@@ -106,13 +106,13 @@ namespace Assets.Scripts.World
             {
 
                 // If GameManager is missing or the index is out of range, the fallback below uses
-                // prefab 0 with prefab 1's rotation, so it needs at least two player prefabs.
+                // prefab 0.
                 int playerType = (int)GameManager.instance.Settings.PlayerType;
                 Instantiate(PlayerPrefabs[playerType], new Vector3(0, 0, 0), PlayerPrefabs[playerType].transform.rotation);
             }
             catch (Exception)
             {
-                Instantiate(PlayerPrefabs[0], new Vector3(0, 0, 0), PlayerPrefabs[1].transform.rotation);
+                Instantiate(PlayerPrefabs[0], new Vector3(0, 0, 0), PlayerPrefabs[0].transform.rotation);
             }
         }
 
@@ -123,10 +123,10 @@ namespace Assets.Scripts.World
             try
             {
                 level = GameManager.instance.Score.Level;
-                // Adds five blocks per level, e.g. level 4 gives 30 + 20 = 50 blocks.
+                // Adds five blocks per level, e.g. level 4 gives 30 + 20 = 50 blocks, up to 90.
                 _levelLength = _levelLength + 5*level;
                 if (_levelLength > 90)
-                    level = 90;
+                    _levelLength = 90;
             }
             catch (Exception)
             {

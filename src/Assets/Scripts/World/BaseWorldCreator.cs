@@ -95,12 +95,20 @@ namespace Assets.Scripts.World
 
             GameObject coin = GoldCoinPrefab; 
 
-            // One coin every two units, switching lanes every 12 coins. Once the coins turn
-            // silver, isGold never returns to true, so later gold coins count as silver in the
-            // score.
+            // One coin every two units, switching lanes every 12 coins. Each coin is counted as
+            // the kind it was created as.
             for (int i = 1; i < maxZ; i += 2)
             {
                 Instantiate(coin, new Vector3(x, y, i + 0.5f), coin.transform.rotation);
+
+                if (isGold)
+                {
+                    goldCoins++;
+                }
+                else
+                {
+                    silverCoins++;
+                }
 
 
                 if (steps > 10)
@@ -109,6 +117,7 @@ namespace Assets.Scripts.World
                     {
                         x = 0.7f;
                         coin = GoldCoinPrefab;
+                        isGold = true;
                     }
                     else
                     {
@@ -122,15 +131,6 @@ namespace Assets.Scripts.World
                 }
 
                 steps++;
-
-                if (isGold)
-                {
-                    goldCoins++;
-                }
-                else
-                {
-                    silverCoins++;
-                }
             }
 
             GameManager.instance.Score.CurrentLevelMaxPoint = goldCoins * 2 + silverCoins;

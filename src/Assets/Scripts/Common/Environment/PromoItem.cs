@@ -97,19 +97,21 @@ namespace Assets.Scripts.Common.Environment
         public String FilePath { get; private set; }
 
         /// <summary>
-        /// Does nothing when no safe file path could be resolved. The download runs in the
-        /// background, so the image is not available as soon as this returns.
+        /// Does nothing when no safe file path could be resolved or the image link is missing or
+        /// not an absolute address. The download runs in the background, so the image is not
+        /// available as soon as this returns.
         /// </summary>
         public void DownloadImage()
         {
-            if (FilePath == null)
+            Uri link;
+            if (FilePath == null || !Uri.TryCreate(ImageLink, UriKind.Absolute, out link))
             {
                 return;
             }
             var webClient = new WebClient();
 
             webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(DownloadImageCompleted);
-            webClient.DownloadFileAsync(new Uri(ImageLink), FilePath);
+            webClient.DownloadFileAsync(link, FilePath);
         }
 
         /// <summary>
@@ -118,6 +120,7 @@ namespace Assets.Scripts.Common.Environment
         /// </summary>
         void DownloadImageCompleted(object sender, AsyncCompletedEventArgs e)
         {
+            ((WebClient)sender).Dispose();
             if (File.Exists(FilePath))
             {
                 _image = File.ReadAllBytes(FilePath);

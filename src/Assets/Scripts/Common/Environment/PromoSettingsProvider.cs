@@ -59,6 +59,7 @@ namespace Assets.Scripts.Common.Environment
 
         void DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
+            ((WebClient)sender).Dispose();
             LoadSetting();
         }
 
