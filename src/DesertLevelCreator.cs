@@ -32,7 +32,7 @@ public class DesertLevelCreator : BaseWorldCreator
     {
         int id = UnityEngine.Random.Range(0, LandPrefabs.Count);
         float scale = 1f;
-        var obj = (GameObject)Instantiate(LandPrefabs[id], position, Quaternion.identity);
+        var obj = Instantiate(LandPrefabs[id], position, Quaternion.identity);
         obj.transform.localScale = new Vector3(scale, scale, scale);
         obj.AddComponent<RoadBlockController>();
     }

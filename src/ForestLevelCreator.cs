@@ -35,7 +35,7 @@ public class ForestLevelCreator : BaseWorldCreator
     {
         int id = UnityEngine.Random.Range(0, LandPrefabs.Count);
         float scale = UnityEngine.Random.Range(0.3f, 0.5f);
-        var obj = (GameObject)Instantiate(LandPrefabs[id], position, Quaternion.identity);
+        var obj = Instantiate(LandPrefabs[id], position, Quaternion.identity);
         obj.transform.localScale = new Vector3(scale, scale, scale);
         obj.AddComponent<RoadBlockController>();
     }
@@ -124,7 +124,7 @@ public class ForestLevelCreator : BaseWorldCreator
 
     private void CreateLeftRigthMoveBarrier(float z)
     {
-        var obj = (GameObject)Instantiate(BarriersPrefabs[4], new Vector3(0, 0.2f, z), Quaternion.identity);
+        var obj = Instantiate(BarriersPrefabs[4], new Vector3(0, 0.2f, z), Quaternion.identity);
         // Resets the scale to the prefab's own scale after instantiation.
         obj.transform.localScale = BarriersPrefabs[4].transform.localScale;
     }

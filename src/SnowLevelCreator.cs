@@ -36,7 +36,7 @@ public class SnowLevelCreator : BaseWorldCreator
     {
         int value = UnityEngine.Random.Range(0, LandPrefabs.Count);
 
-        GameObject target = (GameObject)Instantiate(LandPrefabs[value], position, Quaternion.identity);
+        GameObject target = Instantiate(LandPrefabs[value], position, Quaternion.identity);
         target.AddComponent<RoadBlockController>();
     }
 

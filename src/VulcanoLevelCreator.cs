@@ -35,7 +35,7 @@ public class VulcanoLevelCreator : BaseWorldCreator
         int value = UnityEngine.Random.Range(0, LandPrefabs.Count);
         float scale = UnityEngine.Random.Range(0.5f, 1f);
 
-        GameObject target = (GameObject)Instantiate(LandPrefabs[value], position, Quaternion.identity);
+        GameObject target = Instantiate(LandPrefabs[value], position, Quaternion.identity);
         target.transform.localScale = new Vector3(scale, scale, scale);
         target.AddComponent<RoadBlockController>();
     }

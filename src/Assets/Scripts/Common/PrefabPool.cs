@@ -26,7 +26,7 @@ namespace Assets.Scripts.Common
             }
             if (obj == null)
             {
-                obj = (GameObject)Object.Instantiate(prefab);
+                obj = Object.Instantiate(prefab);
                 obj.name = name;
             }
             obj.transform.position = position;

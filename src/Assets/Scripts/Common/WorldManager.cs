@@ -284,13 +284,13 @@ namespace Assets.Scripts.Common
             {
                 // PlayerType is used as a list index. An out-of-range type falls back to prefab 0.
                 int playerIndex = (int)GameManager.instance.Settings.PlayerType;
-                player = (GameObject)Instantiate(PlayerPrefabs[playerIndex],
+                player = Instantiate(PlayerPrefabs[playerIndex],
                                             new Vector3(0, 0, 0), PlayerPrefabs[playerIndex].transform.rotation);
 
             }
             catch (Exception)
             {
-                player = (GameObject)Instantiate(PlayerPrefabs[0],
+                player = Instantiate(PlayerPrefabs[0],
                                             new Vector3(0, 0, 0), PlayerPrefabs[0].transform.rotation);
             }
             _playerTransform = player.GetComponent<Transform>();

@@ -850,7 +850,7 @@ namespace Assets.Scripts.Player
 
 				if (prefab != null)
 				{
-					var clone = (GameObject)Instantiate(prefab, position, Quaternion.identity);
+					var clone = Instantiate(prefab, position, Quaternion.identity);
 					clone.transform.rotation = new Quaternion(90,0,0,0);
 					clone.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
 				}
@@ -866,7 +866,7 @@ namespace Assets.Scripts.Player
 			{
 				if (FailEffect != null)
 				{
-					var clone = (GameObject)Instantiate(FailEffect, position, Quaternion.identity);
+					var clone = Instantiate(FailEffect, position, Quaternion.identity);
 					clone.transform.rotation = Quaternion.Euler(90, 0, 0);
 					clone.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
 				}

@@ -31,7 +31,7 @@ namespace Assets.Scripts.UI
         {
             // Number is set after Instantiate but before the page's Start, which is where it is
             // read, so the buttons get the right levels.
-            currentGroup = (GameObject)Instantiate(LevelPanelPrefab);
+            currentGroup = Instantiate(LevelPanelPrefab);
             currentGroup.transform.SetParent(transform, false);
             currentGroup.transform.localScale = new Vector3(1f, 1f, 1f);
 

@@ -218,7 +218,7 @@ namespace Assets.Scripts.World
         {
 
             _position.z += stepZ;
-            var block = (GameObject)Instantiate(ForwardPrefab, _position, Quaternion.identity);
+            var block = Instantiate(ForwardPrefab, _position, Quaternion.identity);
             block.name = string.Format("Forward_{0}", i);
             var blockController = block.GetComponent<BlockController>();
             blockController.Direction = _direction;
@@ -263,7 +263,7 @@ namespace Assets.Scripts.World
         private void ForwardUp(int i)
         {
             _position.z += stepZ;
-            var block = (GameObject)Instantiate(UpPrefab, _position, Quaternion.identity);
+            var block = Instantiate(UpPrefab, _position, Quaternion.identity);
             block.name = string.Format("ForwardUp_{0}", i);
             var blockController = block.GetComponent<BlockController>();
             blockController.Direction = _direction;
@@ -278,7 +278,7 @@ namespace Assets.Scripts.World
         private void LeftUp(int i)
         {
             _position.x -= stepX;
-            var block = (GameObject)Instantiate(UpPrefab, _position, Quaternion.identity);
+            var block = Instantiate(UpPrefab, _position, Quaternion.identity);
             block.name = string.Format("LeftUp_{0}", i);
             block.transform.Rotate(Vector3.up, -90f);
             var blockController = block.GetComponent<BlockController>();
@@ -292,7 +292,7 @@ namespace Assets.Scripts.World
         private void RightUp(int i)
         {
             _position.x += stepX;
-            var block = (GameObject)Instantiate(UpPrefab, _position, Quaternion.identity);
+            var block = Instantiate(UpPrefab, _position, Quaternion.identity);
             block.name = string.Format("RightUp_{0}", i);
             block.transform.Rotate(Vector3.up, 90f);
             var blockController = block.GetComponent<BlockController>();
@@ -310,7 +310,7 @@ namespace Assets.Scripts.World
         {
 
             _position.z += stepZ;
-            var block = (GameObject)Instantiate(TurnPrefab, _position, Quaternion.identity);
+            var block = Instantiate(TurnPrefab, _position, Quaternion.identity);
             block.name = string.Format("ForwardToLeft_{0}", i);
             block.transform.Rotate(Vector3.up, -90f);
             var blockController = block.GetComponent<BlockController>();
@@ -339,7 +339,7 @@ namespace Assets.Scripts.World
         {
 
             _position.z += stepZ;
-            var block = (GameObject)Instantiate(TurnPrefab, _position, Quaternion.identity);
+            var block = Instantiate(TurnPrefab, _position, Quaternion.identity);
             block.name = string.Format("ForwardToRight_{0}", i);
             var blockController = block.GetComponent<BlockController>();
             blockController.Direction = _direction;
@@ -372,7 +372,7 @@ namespace Assets.Scripts.World
         {
 
             _position.x -= stepX;
-            var block = (GameObject)Instantiate(TurnPrefab, _position, Quaternion.identity);
+            var block = Instantiate(TurnPrefab, _position, Quaternion.identity);
             block.name = string.Format("LeftToForward_{0}", i);
             var blockController = block.GetComponent<BlockController>();
             blockController.Direction = _direction;
@@ -396,7 +396,7 @@ namespace Assets.Scripts.World
         {
 
             _position.x += stepX;
-            var block = (GameObject)Instantiate(TurnPrefab, _position, Quaternion.identity);
+            var block = Instantiate(TurnPrefab, _position, Quaternion.identity);
             block.name = string.Format("RightToForward_{0}", i);
             var blockController = block.GetComponent<BlockController>();
             blockController.Direction = _direction;
@@ -425,7 +425,7 @@ namespace Assets.Scripts.World
         {
             _position.x -= stepX;
 
-            var block = (GameObject)Instantiate(ForwardPrefab, _position, Quaternion.identity);
+            var block = Instantiate(ForwardPrefab, _position, Quaternion.identity);
             block.name = string.Format("LeftHorizontal_{0}", i);
             block.transform.Rotate(Vector3.up, -90f);
             
@@ -454,7 +454,7 @@ namespace Assets.Scripts.World
         {
             _position.x += stepX;
 
-            var block = (GameObject)Instantiate(ForwardPrefab, _position, Quaternion.identity);
+            var block = Instantiate(ForwardPrefab, _position, Quaternion.identity);
             block.name = string.Format("RightHorizontal_{0}", i);
             block.transform.Rotate(Vector3.up, 90f);
             
@@ -509,7 +509,7 @@ namespace Assets.Scripts.World
                     _position.x += 7.4f;
                     break;
             }
-            var obj = (GameObject)Instantiate(FinishPrefab, _position, Quaternion.identity);
+            var obj = Instantiate(FinishPrefab, _position, Quaternion.identity);
             var blockController = obj.GetComponent<BlockController>();
             blockController.Direction = _directionPrevius;
             obj.name = "Finish";
@@ -570,7 +570,7 @@ namespace Assets.Scripts.World
                 for (float f = _position.z - 1.2f; f < _position.z + 1.2f; f++)
                 {
                     position.z = f;
-                    var c = (GameObject)Instantiate(coin, position, Quaternion.identity);
+                    var c = Instantiate(coin, position, Quaternion.identity);
                     blockController.AddChild(c);
 
                     if (isGold)
@@ -591,7 +591,7 @@ namespace Assets.Scripts.World
                 for (float f = _position.x - 1.2f; f < _position.x + 1.2f; f++)
                 {
                     position.x = f;
-                    var c = (GameObject)Instantiate(coin, position, Quaternion.identity);
+                    var c = Instantiate(coin, position, Quaternion.identity);
                     blockController.AddChild(c);
                 }
             }
@@ -669,7 +669,7 @@ namespace Assets.Scripts.World
                 position.y -= 0.15f;
             }
 
-            var obj = (GameObject)Instantiate(BarriersPrefab[random], position, BarriersPrefab[random].transform.rotation);
+            var obj = Instantiate(BarriersPrefab[random], position, BarriersPrefab[random].transform.rotation);
             blockController.AddChild(obj);
 
         }

@@ -40,12 +40,12 @@ namespace Assets.Scripts.World
 
             for (int i = 1; i <= COINS_COUNT; i++)
             {
-                AddChild((GameObject)Instantiate(coinPrefab, start + forward * (COINS_STEP * i), coinPrefab.transform.rotation));
+                AddChild(Instantiate(coinPrefab, start + forward * (COINS_STEP * i), coinPrefab.transform.rotation));
             }
 
             if (livePrefab != null && Utility.GetRandom(5) == 0)
             {
-                AddChild((GameObject)Instantiate(livePrefab, start + forward * (COINS_STEP * (COINS_COUNT + 2)), livePrefab.transform.rotation));
+                AddChild(Instantiate(livePrefab, start + forward * (COINS_STEP * (COINS_COUNT + 2)), livePrefab.transform.rotation));
             }
         }
 
