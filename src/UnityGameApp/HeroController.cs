@@ -226,8 +226,7 @@ namespace UnityGameApp
                 _rigidbody.velocity = Vector3.zero;
                 return;
             }
-            var _modifier = 4f;
-            _rigidbody.velocity = Vector3.forward * _modifier;
+            _rigidbody.velocity = Vector3.forward * 4f;
         }
 
         #endregion

@@ -759,8 +759,7 @@ namespace Assets.Scripts.Player
 			_animator.SetBool(AnimatorParameters.Dance, true);
 
 			// Dance is chosen by level modulo 10; e.g. level 23 gives dance 3.
-			var k = GameManager.instance.Score.Level%10;
-			_animator.SetFloat(AnimatorParameters.DanceType, k);
+			_animator.SetFloat(AnimatorParameters.DanceType, GameManager.instance.Score.Level%10);
 
 			_gameGuiController.ShowSkipButton();
 		}

@@ -50,7 +50,6 @@ namespace Assets.Scripts.Player
 		/// </summary>
 		private void LateUpdate ()
 		{
-			var hero = _hero;
 			// Early out if we don't have a target
 			if (!_hero)
 			{
@@ -64,8 +63,8 @@ namespace Assets.Scripts.Player
 
 
 			// Calculate the current rotation angles
-			var wantedRotationAngle = hero.eulerAngles.y;
-			var wantedHeight = hero.position.y + height;
+			var wantedRotationAngle = _hero.eulerAngles.y;
+			var wantedHeight = _hero.position.y + height;
 
 			var currentRotationAngle = transform.eulerAngles.y;
             
@@ -81,7 +80,7 @@ namespace Assets.Scripts.Player
 			// Convert the angle into a rotation
 			var currentRotation = Quaternion.Euler(0, currentRotationAngle, 0);
 			
-			position = hero.position;
+			position = _hero.position;
             position.y = _transform.position.y;
 
             // e.g. a runner yaw of 90 with distance 10 puts the camera 10 units along -x from the

@@ -622,9 +622,7 @@ namespace Assets.Scripts.World
             }
 
             var step = 0f;
-            var random = 0;
-
-            random = GetRandom(5);
+            var random = GetRandom(5);
 
             // Re-rolls until the value differs from the last obstacle's, so two obstacles in a row
             // never take the same slot. Rolls 3 and 4 place nothing.
