@@ -65,7 +65,7 @@ namespace Assets.Scripts
 
         public void Reset()
         {
-            Live = 3;
+            Live = MAX_LIVE;
             LevelPoints = 0;
             Points = 0;
             Level = 1;
