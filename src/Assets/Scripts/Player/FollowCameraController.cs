@@ -20,7 +20,7 @@ namespace Assets.Scripts.Player
         private float z = 0;
         private float x = 0;
         private float distance = 0;
-        private float distance3 = 0;
+        private float turnDistance = 0;
         private bool forward;
         private float stepZ;
         private float stepX;
@@ -42,7 +42,7 @@ namespace Assets.Scripts.Player
             // Start-time z gap used as the follow distance after a turn. A player at z 0 with the
             // camera at z -6 gives 6.
             distance = (z - _transform.position.z);
-            distance3 = (z - _transform.position.z);
+            turnDistance = (z - _transform.position.z);
             forward = true;
             position = new Vector3();
             position2 = new Vector3();
@@ -67,7 +67,7 @@ namespace Assets.Scripts.Player
         }
 
         /// <summary>
-        /// Places the camera distance3 behind the player along the player's current facing, at
+        /// Places the camera turnDistance behind the player along the player's current facing, at
         /// unchanged height, then aims at the player.
         /// </summary>
         public void TurnLeft()
@@ -77,7 +77,7 @@ namespace Assets.Scripts.Player
             var newLookRotation = Quaternion.Euler(0, wantedRotationAngle, 0);
 
             _transform.position = new Vector3(_playerTransform.position.x, _transform.position.y, _playerTransform.position.z);
-            _transform.position -= newLookRotation * Vector3.forward * distance3;
+            _transform.position -= newLookRotation * Vector3.forward * turnDistance;
             _transform.LookAt(_playerTransform.position);
             turn = false;
         }
@@ -93,7 +93,7 @@ namespace Assets.Scripts.Player
             var newLookRotation = Quaternion.Euler(0, wantedRotationAngle, 0);
 
             _transform.position = new Vector3(_playerTransform.position.x, _transform.position.y, _playerTransform.position.z);
-            _transform.position -= newLookRotation * Vector3.forward * distance3;
+            _transform.position -= newLookRotation * Vector3.forward * turnDistance;
             _transform.LookAt(_playerTransform.position);
             turn = false;
         }
